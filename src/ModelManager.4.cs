@@ -31,12 +31,12 @@ namespace _galreLin
         }
         /// <summary>
         /// The 2D background goes in its own sprite batch, ended before the 3D models are drawn, so
-        /// the models render over it. SaveState restores the device render states on End, which the
-        /// 3D drawing needs.
+        /// the models render over it. A batch does not restore the device render states on End, so
+        /// the 3D drawing turns the depth buffer back on itself.
         /// </summary>
         public override void Draw(GameTime gametime)
         {
-            ((Game1)Game).spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            ((Game1)Game).spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             ((Game1)Game).spriteBatch.Draw(background, new Vector2(0, 0), Color.White);
             ((Game1)Game).spriteBatch.End();
             // The models are drawn in a fixed order: the table first, then the balls, then the
@@ -56,7 +56,7 @@ namespace _galreLin
             // The HUD batch starts after base.Draw, so everything below is drawn over the table,
             // the balls and any child components.
             base.Draw(gametime);
-            ((Game1)Game).spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            ((Game1)Game).spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             {
                 {

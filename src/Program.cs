@@ -1,0 +1,9 @@
+namespace _galreLin {
+    public static class Program {
+        static void Main() {
+            using (var game = new Game1()) {
+                game.Run();
+            }
+        }
+    }
+}
