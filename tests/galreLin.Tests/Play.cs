@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using _galreLin;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -15,16 +16,39 @@ namespace galreLin.Tests {
     /// </summary>
     sealed class Play : IDisposable {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-        static readonly List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", Any).GetValue(null);
 
         public readonly Game1 Game;
         public readonly ModelManager Manager;
+        readonly List<Keys> keys;
         readonly List<Exception> thrown = new List<Exception>();
         bool inFrame;
 
-        public Play(int seed = 1) {
+        const string Sdl = "libSDL2-2.0.so.0";
+        [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [DllImport(Sdl)] static extern int SDL_JoystickDetachVirtual(int deviceIndex);
+        [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(Sdl)] static extern void SDL_JoystickUpdate();
+        /// <summary>
+        /// SDL's game controller buttons in the order a virtual controller maps them.
+        /// </summary>
+        public const int PadA = 0, PadLeftShoulder = 9;
+        int padIndex = -1;
+        IntPtr pad;
+
+        /// <summary>
+        /// With pad set, SDL's virtual game controller stands in for pad 1; the game finds it
+        /// while it starts, as it finds a real one.
+        /// </summary>
+        public Play(int seed = 1, bool pad = false) {
             Game = new Game1();
+            if (pad) {
+                padIndex = SDL_JoystickAttachVirtual(1, 6, 21, 0);
+                this.pad = SDL_JoystickOpen(padIndex);
+            }
             Game.IsFixedTimeStep = false;
+            Game.InactiveSleepTime = TimeSpan.Zero;
+            keys = (List<Keys>)typeof(Keyboard).GetField("_keys", Any).GetValue(null);
             AppDomain.CurrentDomain.FirstChanceException += Record;
             keys.Clear();
             Frames(1);
@@ -81,6 +105,26 @@ namespace galreLin.Tests {
             Frames(1);
         }
 
+        /// <summary>
+        /// Holds the pad button for the given frames, then lets it go for one frame.
+        /// </summary>
+        public void PressPad(int button, int frames = 1) {
+            SDL_JoystickSetVirtualButton(pad, button, 1);
+            SDL_JoystickUpdate();
+            Frames(frames);
+            SDL_JoystickSetVirtualButton(pad, button, 0);
+            SDL_JoystickUpdate();
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Waits out the input delay that every state shares, then presses the key.
+        /// </summary>
+        public void Tap(Keys key) {
+            Until(() => Get<int>("inputdelay") == 0, 500, "the input delay runs out");
+            Press(key);
+        }
+
         public void Hold(Keys key) {
             keys.Add(key);
         }
@@ -106,6 +150,9 @@ namespace galreLin.Tests {
             AppDomain.CurrentDomain.FirstChanceException -= Record;
             keys.Clear();
             Game.Dispose();
+            if (padIndex >= 0) {
+                SDL_JoystickDetachVirtual(padIndex);
+            }
         }
     }
 }

@@ -1,0 +1,27 @@
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace galreLin.Tests {
+    public class MenuTests {
+        [Fact]
+        public void UpAndDownMoveTheHighlightOverTheTrialMenuAndQPicksOnePlayerMatch() {
+            using (var play = new Play()) {
+                play.Press(Keys.Z);
+                for (int i = 0; i < 7; i++) {
+                    play.Tap(Keys.Down);
+                }
+                // In trial the menu has a sixth entry, "unlock full version".
+                Assert.Equal(5, play.Get<int>("mainmenupos"));
+                for (int i = 0; i < 6; i++) {
+                    play.Tap(Keys.Up);
+                }
+                Assert.Equal(0, play.Get<int>("mainmenupos"));
+                play.Tap(Keys.Q);
+                Assert.Equal(Play.Const("SELECTFRAMES2"), play.State);
+                Assert.Equal(1, play.Get<int>("players"));
+                Assert.Equal("galreLinIntro2", MediaPlayer.Queue.ActiveSong.Name);
+            }
+        }
+    }
+}
