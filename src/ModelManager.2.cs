@@ -789,6 +789,7 @@ namespace _galreLin
                             // end of shot to call a miss.
                             firstballhit = 4;
                             p1foul = false;
+                            onTheBlack(ref p1reqcolour1, ref p1reqcolour2);
                             if (gamePad1State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
                             {
                                 next_cam();
@@ -946,6 +947,7 @@ namespace _galreLin
                                 gameStatusMsg = "Player 2 Aim";
                                 firstballhit = 4;
                                 p2foul = false;
+                                onTheBlack(ref p2reqcolour1, ref p2reqcolour2);
                                 if (gamePad2State.DPad.Up == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Up))
                                 {
                                     ((Game1)Game).camera.zoom = ((Game1)Game).camera.zoom + 0.5f;

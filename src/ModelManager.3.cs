@@ -474,6 +474,21 @@ namespace _galreLin {
             return false;
         }
 
+        /// <summary>
+        /// A player with no ball of their colour left on the table is put on the black (both
+        /// required colours 1), as the computer's aim does for itself, so the end-of-shot rules let
+        /// a clean black win.
+        /// </summary>
+        private void onTheBlack(ref int reqcolour1, ref int reqcolour2) {
+            for (int i = 1; i < balls.Count; i++) {
+                if (balls[i].colour == reqcolour1 && balls[i].pocketed == false) {
+                    return;
+                }
+            }
+            reqcolour1 = 1;
+            reqcolour2 = 1;
+        }
+
         private void clearPocketed() {
             pktcount = 0;
             redPocketed = false;
