@@ -416,11 +416,11 @@ namespace _galreLin {
                                 balls[i].yvel = -balls[i].yvel;
                                 balls[i].setPosition(new Vector3(balls[i].getPosition().X, tableRightEdge - (tableRightEdge - (balls[i].getPosition().Y + balls[i].yvel)), balls[i].getPosition().Z));
                             }
-                            if (balls[i].getPosition().X < tableTopEdge) {
+                            if (balls[i].getPosition().X > tableTopEdge) {
                                 balls[i].xvel = -balls[i].xvel;
                                 balls[i].setPosition(new Vector3(tableTopEdge - (tableTopEdge - (balls[i].getPosition().X + balls[i].xvel)), balls[i].getPosition().Y, balls[i].getPosition().Z));
                             }
-                            if (balls[i].getPosition().X > tableBottomEdge) {
+                            if (balls[i].getPosition().X < tableBottomEdge) {
                                 balls[i].xvel = -balls[i].xvel;
                                 balls[i].setPosition(new Vector3(tableBottomEdge - (tableBottomEdge - (balls[i].getPosition().X + balls[i].xvel)), balls[i].getPosition().Y, balls[i].getPosition().Z));
                             }
