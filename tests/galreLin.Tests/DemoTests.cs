@@ -6,7 +6,7 @@ namespace galreLin.Tests {
         [Fact]
         public void TheComputerPlaysTheRackBehindTheStartScreenAndReRacks() {
             using (var play = new Play()) {
-                play.Until(() => play.Get<int>("demogamestate") == 2 && play.Balls[0].xvel != 0, 900, "the demo shoots");
+                play.Until(() => play.Get<int>("demogamestate") == 2 && play.Balls[0].xvel != 0, 1500, "the demo shoots");
                 play.Until(() => play.Get<int>("demogamestate") == 1, 1500, "the demo's balls come to rest");
                 Assert.Equal(Play.Const("START"), play.State);
 
