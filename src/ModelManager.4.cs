@@ -33,6 +33,8 @@ namespace _galreLin
         /// The 2D background goes in its own sprite batch, ended before the 3D models are drawn, so
         /// the models render over it. A batch does not restore the device render states on End, so
         /// the 3D drawing turns the depth buffer back on itself.
+        /// Deferred keeps the order of the draw calls, so each outline text's fill lands over its
+        /// outline stamps; every sprite here has the same depth, which a sort would shuffle.
         /// </summary>
         public override void Draw(GameTime gametime)
         {
