@@ -8,7 +8,13 @@ namespace galreLin.Tests {
         public void UpAndDownMoveTheHighlightOverTheTrialMenuAndQPicksOnePlayerMatch() {
             using (var play = new Play()) {
                 play.Press(Keys.Z);
-                for (int i = 0; i < 7; i++) {
+                play.Until(() => play.Get<int>("inputdelay") == 0, 100, "the menu takes input");
+                Assert.Equal(0, Play.SoundsPlaying);
+                play.Hold(Keys.Down);
+                play.Frames(1);
+                play.Release(Keys.Down);
+                Assert.Equal(1, Play.SoundsPlaying);
+                for (int i = 0; i < 6; i++) {
                     play.Tap(Keys.Down);
                 }
                 // In trial the menu has a sixth entry, "unlock full version".

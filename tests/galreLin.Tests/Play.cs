@@ -74,6 +74,16 @@ namespace galreLin.Tests {
             typeof(ModelManager).GetField(name, Any).SetValue(Manager, value);
         }
 
+        /// <summary>
+        /// Sound effects playing now, from MonoGame's own pool.
+        /// </summary>
+        public static int SoundsPlaying {
+            get {
+                var pool = typeof(Microsoft.Xna.Framework.Audio.SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool");
+                return ((System.Collections.IList)pool.GetField("_playingInstances", Any).GetValue(null)).Count;
+            }
+        }
+
         public void Call(string name, params object[] args) {
             typeof(ModelManager).GetMethod(name, Any).Invoke(Manager, args);
         }
