@@ -40,6 +40,7 @@ namespace galreLin.Tests {
             using (var play = Shot(cue, red)) {
                 play.Until(() => red.xvel != 0, 20, "the cue ball reaches the red");
                 Assert.Equal(2, play.Get<int>("firstballhit"));
+                Assert.Equal(1, Play.SoundsPlaying);
                 Assert.InRange(cue.xvel, -0.05f, 0.05f);
                 Assert.InRange(red.xvel, -2f, -1.7f);
                 play.Until(() => play.State != Play.Const("P1BIM"), 600, "the balls stop");
@@ -53,6 +54,7 @@ namespace galreLin.Tests {
             using (var play = Shot(cue, Ball(-100f, 0f, 0f, 0f, 2))) {
                 play.Frames(3);
                 Assert.True(cue.yvel < 0);
+                Assert.Equal(1, Play.SoundsPlaying);
                 Assert.InRange(cue.position.Y, 70f, 81f);
                 Assert.InRange(cue.xvel, 0.45f, 0.5f);
             }
@@ -68,6 +70,7 @@ namespace galreLin.Tests {
                 play.Until(() => red.pocketed, 5, "the red reaches the pocket");
                 Assert.True(play.Get<bool>("redPocketed"));
                 play.Until(() => red.position.Z < -1000, 60, "the red drops below the table");
+                Assert.Equal(1, Play.SoundsPlaying);
                 Assert.Equal(1, play.Get<int>("p1potted"));
                 play.Frames(5);
                 Assert.Equal(1, play.Get<int>("p1potted"));
