@@ -570,8 +570,8 @@ namespace _galreLin {
                             balls[i].pocketed = true;
                             setPocketed(balls[i].colour);
                         }
-                        else if (!balls[i].pocketed && balls[i].xvel != 0 && balls[i].yvel != 0) {
-                            speedmag = (Math.Abs(balls[i].xvel) + Math.Abs(balls[i].xvel)) / 10;
+                        else if (!balls[i].pocketed && (balls[i].xvel != 0 || balls[i].yvel != 0)) {
+                            speedmag = (Math.Abs(balls[i].xvel) + Math.Abs(balls[i].yvel)) / 10;
                             if (speedmag > 1) { speedmag = 1; }
                             if (balls[i].getPosition().Y < tableLeftEdge) {
                                 ballCushion.Play(speedmag, 0.0f, 0.0f);

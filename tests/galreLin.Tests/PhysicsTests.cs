@@ -60,6 +60,16 @@ namespace galreLin.Tests {
             }
         }
 
+        [Fact]
+        public void ABallRollingStraightDownTheTableBouncesOffTheEndCushion() {
+            var red = Ball(-118f, 0f, -2f, 0f, 2);
+            using (var play = Shot(Ball(60f, 0f, 0f, 0f), red)) {
+                play.Until(() => red.xvel > 0, 6, "the red comes back off the end cushion");
+                Assert.Equal(1, Play.SoundsPlaying);
+                Assert.InRange(red.position.X, -124.3f, -110f);
+            }
+        }
+
         [Theory]
         [InlineData(-1f, -78f, 0.3f, -2f)]
         [InlineData(-116f, -72f, -2f, -2f)]
