@@ -2767,7 +2767,10 @@ namespace _galreLin
 
 
                     //STATE 6
-                    if (gamestate == 6)
+                    // States 6 and P1SETWHITE2 run in the blocks of region 6 above; like 233 and
+                    // 332, this copy and the next are kept out of play, so the cue ball in hand
+                    // moves 0.5 a frame and the delay counts down once.
+                    if (gamestate == 66)
                     {
                         target.Clear();
                         if (demomode == true)
@@ -2798,7 +2801,7 @@ namespace _galreLin
                     #region rpgamemodeWhiteBall2
 
 
-                    if (gamestate == P1SETWHITE2)
+                    if (gamestate == 1010)
                     {
                         if (inputdelay > 0)
                         {

@@ -6,12 +6,12 @@ using Xunit;
 namespace galreLin.Tests {
     public class MatchTests {
         /// <summary>
-        /// Ball in hand: the arrows bring the cue ball to the middle line, Q places it. Two blocks
-        /// of Update handle the same state, so the ball moves 1 a frame.
+        /// Ball in hand: the arrows bring the cue ball to the middle line, 0.5 a frame, and Q
+        /// places it.
         /// </summary>
         static void PlaceOnTheMiddleLine(Play play) {
             float y = play.Balls[0].position.Y;
-            play.Press(y > 0 ? Keys.Left : Keys.Right, (int)Math.Round(Math.Abs(y)));
+            play.Press(y > 0 ? Keys.Left : Keys.Right, (int)Math.Round(Math.Abs(y) * 2));
             Assert.InRange(play.Balls[0].position.Y, -0.5f, 0.5f);
             play.Press(Keys.Q);
         }
