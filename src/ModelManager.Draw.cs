@@ -220,19 +220,19 @@ namespace _galreLin
                     if (this.popupmsgTimeout > 0)
                     {
 
-                        // Fade-in phase: for the first P1SETWHITE2 ticks after a message is
+                        // Fade-in phase: for the first 10 ticks after a message is
                         // raised, opacity grows from 0 as the remaining time drops away from
                         // popupmsgmaxtime.
-                        if (this.popupmsgTimeout > this.popupmsgmaxtime - P1SETWHITE2)
+                        if (this.popupmsgTimeout > this.popupmsgmaxtime - 10)
                         {
                             this.popupopacity = this.popupmsgmaxtime - this.popupmsgTimeout;
 
                         }
 
-                        // Fade-out phase: during the last P1SETWHITE2 ticks, opacity equals the
+                        // Fade-out phase: during the last 10 ticks, opacity equals the
                         // remaining ticks, so it falls to 0 as the timeout runs out. Between the
                         // two phases popupopacity keeps its last value.
-                        if (this.popupmsgTimeout < P1SETWHITE2)
+                        if (this.popupmsgTimeout < 10)
                         {
                             this.popupopacity = this.popupmsgTimeout;
                         }
@@ -249,7 +249,7 @@ namespace _galreLin
                         // draw popup scene
                         ((Game1)Game).spriteBatch.Draw(this.popupbg, new Vector2(360, 300), new Color((byte)255, (byte)255, (byte)255, (byte)((this.popupopacity + 1) * 5)));
                         // clever floating maths to centre the text
-                        drawOutlineText(this.popupmsgString, new Vector2((1280 - (int)this.playernames.MeasureString(this.popupmsgString).X) / 2, 315), this.playernames, new Color((byte)0, (byte)0, (byte)0, (byte)((this.popupopacity + 1) * TIMERP1AIM)), new Color((byte)255, (byte)255, (byte)255, (byte)((this.popupopacity + 1) * TIMERP1AIM)), 2);
+                        drawOutlineText(this.popupmsgString, new Vector2((1280 - (int)this.playernames.MeasureString(this.popupmsgString).X) / 2, 315), this.playernames, new Color((byte)0, (byte)0, (byte)0, (byte)((this.popupopacity + 1) * 25)), new Color((byte)255, (byte)255, (byte)255, (byte)((this.popupopacity + 1) * 25)), 2);
 
                     }
                     if (this.gamestate == MAINMENU)
@@ -340,9 +340,9 @@ namespace _galreLin
                     {
                         this.flash++;
                         // flash counts up once per drawn frame and resets after passing 50.
-                        // "thinking..." shows only while the count is below TIMERP1AIM, which
+                        // "thinking..." shows only while the count is below 25, which
                         // makes it blink.
-                        if (this.flash < TIMERP1AIM)
+                        if (this.flash < 25)
                         {
                             drawOutlineText("thinking...", new Vector2(890, 225), this.playernames, Color.Black, Color.White, 1);
                         }

@@ -57,7 +57,7 @@ namespace _galreLin
                             {
                                 music = false;
                                 MediaPlayer.Stop();
-                                inputdelay = STDGAMESTART;
+                                inputdelay = 100;
                             }
                             else
                             {
@@ -65,7 +65,7 @@ namespace _galreLin
                                 MediaPlayer.Stop();
                                 MediaPlayer.IsRepeating = true;
                                 MediaPlayer.Play(gameMusic);
-                                inputdelay = STDGAMESTART;
+                                inputdelay = 100;
                             }
                         }
                     }
@@ -137,7 +137,7 @@ namespace _galreLin
                             {
                                 oldgamestate = gamestate;
                                 gamestate = SHOWCONTROLS;
-                                inputdelay = TIMERP1SETWHITE2;
+                                inputdelay = 30;
                             }
                         }
                     }
@@ -154,7 +154,7 @@ namespace _galreLin
                             {
                                 oldgamestate = gamestate;
                                 gamestate = SHOWINFO;
-                                inputdelay = TIMERP1SETWHITE2;
+                                inputdelay = 30;
                             }
                         }
                     }
@@ -180,13 +180,13 @@ namespace _galreLin
                             {
                                 inputdelay = 50;
                                 gamestate = oldgamestate;
-                                popupmsgTimeout = P1SETWHITE2;
+                                popupmsgTimeout = 10;
                             }
                             if (gamePad1State.Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.G) == true)
                             {
                                 inputdelay = 50;
                                 gamestate = BACKTOMAINMENU;
-                                popupmsgTimeout = P1SETWHITE2;
+                                popupmsgTimeout = 10;
                             }
                         }
                     }
@@ -207,7 +207,7 @@ namespace _galreLin
                         {
                             if (gamePad1State.Buttons.X == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.X) == true)
                             {
-                                inputdelay = CPUAIM2;
+                                inputdelay = 40;
                                 gamestate = oldgamestate;
                             }
                         }
@@ -228,7 +228,7 @@ namespace _galreLin
                         {
                             if (gamePad1State.Buttons.B == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.B) == true)
                             {
-                                inputdelay = CPUAIM2;
+                                inputdelay = 40;
                                 gamestate = oldgamestate;
                             }
                         }
@@ -280,7 +280,7 @@ namespace _galreLin
                             {
                                 clock = -1;
                                 popupMsg("Time up", 200);
-                                inputdelay = STDGAMESTART;
+                                inputdelay = 100;
                                 gamestate = TIMERTIMEUP;
                             }
                         }
@@ -793,7 +793,7 @@ namespace _galreLin
                             if (gamePad1State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
                             {
                                 next_cam();
-                                inputdelay = STDGAMEOVER;
+                                inputdelay = 20;
                             }
                             else
                             {
@@ -877,7 +877,7 @@ namespace _galreLin
                                             power = 0;
                                             target.Clear();
                                             pocketedingo.Clear();
-                                            inputdelay = STDGAMESTART;
+                                            inputdelay = 100;
                                             ballCue.Play();
                                             gamestate = 1;
                                         }
@@ -942,7 +942,7 @@ namespace _galreLin
                                 if (gamePad2State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
                                 {
                                     next_cam();
-                                    inputdelay = STDGAMEOVER;
+                                    inputdelay = 20;
                                 }
                                 gameStatusMsg = "Player 2 Aim";
                                 firstballhit = 4;
@@ -1018,7 +1018,7 @@ namespace _galreLin
                                             power = 0;
                                             target.Clear();
                                             pocketedingo.Clear();
-                                            inputdelay = STDGAMESTART;
+                                            inputdelay = 100;
                                             ballCue.Play();
                                             gamestate = 4;
                                         }
@@ -1037,7 +1037,7 @@ namespace _galreLin
                         if (inputdelay > 0)
                         {
                             inputdelay--;
-                            if (inputdelay == P1SETWHITE2)
+                            if (inputdelay == 10)
                             {
                                 force_cam(1);
                             }
@@ -1354,7 +1354,7 @@ namespace _galreLin
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
                                 gamestate = 0;
-                                popupmsgTimeout = P1SETWHITE2;
+                                popupmsgTimeout = 10;
                                 inputdelay = 50;
                                 set_cam(0);
                             }
@@ -1423,7 +1423,7 @@ namespace _galreLin
                             if (gamePad2State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
                                 gamestate = 2;
-                                popupmsgTimeout = P1SETWHITE2;
+                                popupmsgTimeout = 10;
                                 inputdelay = 50;
                                 set_cam(0);
                             }
@@ -1721,7 +1721,7 @@ namespace _galreLin
                             if (players == 1)
                             {
                                 gamestate = CPUAIM;
-                                inputdelay = STDGAMESTART;
+                                inputdelay = 100;
                                 set_cam(1);
                             }
                             else
@@ -1765,16 +1765,16 @@ namespace _galreLin
                         {
                             // While a popup is showing, the computer only prepares its shot. On a
                             // break, the cue ball is dropped at a random spot exactly once, when
-                            // the popup timer equals `popupmsgmaxtime − P1SETWHITE2`. The angle is
+                            // the popup timer equals `popupmsgmaxtime − 10`. The angle is
                             // held at 1.2 until the popup ends.
                             if (popupmsgTimeout > 0)
                             {
                                 set_cam(1);
                                 if (breakshot == true)
                                 {
-                                    if (popupmsgTimeout == (popupmsgmaxtime - P1SETWHITE2))
+                                    if (popupmsgTimeout == (popupmsgmaxtime - 10))
                                     {
-                                        balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next(-20, STDGAMEOVER), -1.2f));
+                                        balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next(-20, 20), -1.2f));
                                     }
                                     ((Game1)Game).camera.verticalAngle = 1.2f;
                                     tangle = 1.2f;
@@ -1793,8 +1793,8 @@ namespace _galreLin
                                 // Both arrays are indexed by ball number, so their length must be
                                 // at least `balls.Count`. A larger ball list would overflow them
                                 // and end the frame in the outer catch.
-                                ballposxt = new float[P2SELECTCOLOUR2];
-                                ballposyt = new float[P2SELECTCOLOUR2];
+                                ballposxt = new float[16];
+                                ballposyt = new float[16];
                                 ballposxt[0] = 0;
                                 ballposyt[0] = 0;
                                 int i;
@@ -1892,7 +1892,7 @@ namespace _galreLin
                                         // On a break shot, a simulated shot that keeps the cue
                                         // ball up is also taken whenever
                                         // `updateCPUTargetReturnBall` reports 1. A random offset
-                                        // of 0.01 to 0.01·(`P1SETWHITE2`−1) radians is added so
+                                        // of 0.01 to 0.09 radians is added so
                                         // breaks vary.
                                         if (breakshot == true)
                                         {
@@ -1900,7 +1900,7 @@ namespace _galreLin
                                             {
                                                 if (updateCPUTargetReturnBall() == 1)
                                                 {
-                                                    tangle += ((Game1)Game).rnd.Next(1, P1SETWHITE2) * 0.01f;
+                                                    tangle += ((Game1)Game).rnd.Next(1, 10) * 0.01f;
                                                     ((Game1)Game).camera.VerticalAngle = tangle;
                                                     inputdelay = 50;
                                                     gamestate = 3;
@@ -1948,8 +1948,8 @@ namespace _galreLin
                             int count = 0;
                             float[] ballposxt;
                             float[] ballposyt;
-                            ballposxt = new float[P2SELECTCOLOUR2];
-                            ballposyt = new float[P2SELECTCOLOUR2];
+                            ballposxt = new float[16];
+                            ballposyt = new float[16];
                             ballposxt[0] = 0;
                             ballposyt[0] = 0;
                             movePocketedBallsOffTable();
@@ -1988,7 +1988,7 @@ namespace _galreLin
                                     {
                                         count += 1;
                                         moveTBalls();
-                                    } while (count < STDGAMESTART);
+                                    } while (count < 100);
                                     i = 0;
                                     while (i < balls.Count)
                                     {
@@ -1999,10 +1999,10 @@ namespace _galreLin
                                     }
                                     // State 5 accepts the first angle whose simulation pockets
                                     // nothing and keeps the cue ball on the table. This simulation
-                                    // runs for `STDGAMESTART` steps instead of 80.
+                                    // runs for 100 steps instead of 80.
                                     if (pocketedcount == 0 && balls[0].tpocketed == false)
                                     {
-                                        inputdelay = P1SETWHITE2;
+                                        inputdelay = 10;
                                         gamestate = 3;
                                     }
                                 }
@@ -2031,7 +2031,7 @@ namespace _galreLin
                         if (inputdelay > 0)
                         {
                             inputdelay--;
-                            if (inputdelay == P1SETWHITE2)
+                            if (inputdelay == 10)
                             {
                                 force_cam(1);
                             }
@@ -2104,9 +2104,9 @@ namespace _galreLin
                             set_cam(1);
                             if (breakshot == true)
                             {
-                                if (popupmsgTimeout == (popupmsgmaxtime - P1SETWHITE2))
+                                if (popupmsgTimeout == (popupmsgmaxtime - 10))
                                 {
-                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next(-20, STDGAMEOVER), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next(-20, 20), -1.2f));
                                 }
                                 ((Game1)Game).camera.verticalAngle = 1.2f;
                                 tangle = 1.2f;
@@ -2123,8 +2123,8 @@ namespace _galreLin
                             pocketedcount = 0;
                             float[] ballposxt;
                             float[] ballposyt;
-                            ballposxt = new float[P2SELECTCOLOUR2];
-                            ballposyt = new float[P2SELECTCOLOUR2];
+                            ballposxt = new float[16];
+                            ballposyt = new float[16];
                             ballposxt[0] = 0;
                             ballposyt[0] = 0;
                             int i;
@@ -2228,7 +2228,7 @@ namespace _galreLin
                                     {
                                         if (pocketedcolour == p2reqcolour1 || pocketedcolour == p2reqcolour2)
                                         {
-                                            inputdelay = P1SETWHITE2;
+                                            inputdelay = 10;
                                             demogamestate = 3;
                                         }
                                     }
@@ -2238,9 +2238,9 @@ namespace _galreLin
                                         {
                                             if (updateCPUTargetReturnBall() == 1)
                                             {
-                                                tangle += ((Game1)Game).rnd.Next(1, P1SETWHITE2) * 0.01f;
+                                                tangle += ((Game1)Game).rnd.Next(1, 10) * 0.01f;
                                                 ((Game1)Game).camera.VerticalAngle = tangle;
-                                                inputdelay = P1SETWHITE2;
+                                                inputdelay = 10;
                                                 demogamestate = 3;
                                             }
                                         }
@@ -2274,8 +2274,8 @@ namespace _galreLin
                         int count = 0;
                         float[] ballposxt;
                         float[] ballposyt;
-                        ballposxt = new float[P2SELECTCOLOUR2];
-                        ballposyt = new float[P2SELECTCOLOUR2];
+                        ballposxt = new float[16];
+                        ballposyt = new float[16];
                         ballposxt[0] = 0;
                         ballposyt[0] = 0;
                         movePocketedBallsOffTable();
@@ -2315,7 +2315,7 @@ namespace _galreLin
                                     count += 1;
                                     moveTBalls();
 
-                                } while (count < STDGAMESTART);
+                                } while (count < 100);
                                 i = 0;
                                 while (i < balls.Count)
                                 {
@@ -2326,7 +2326,7 @@ namespace _galreLin
                                 }
                                 if (pocketedcount == 0 && balls[0].tpocketed == false)
                                 {
-                                    inputdelay = P1SETWHITE2;
+                                    inputdelay = 10;
                                     demogamestate = 3;
                                 }
                             }
@@ -2351,7 +2351,7 @@ namespace _galreLin
                         if (inputdelay > 0)
                         {
                             inputdelay--;
-                            if (inputdelay == P1SETWHITE2)
+                            if (inputdelay == 10)
                             {
                                 force_cam(1);
                             }
@@ -2885,7 +2885,7 @@ namespace _galreLin
                             if (Keyboard.GetState().IsKeyDown(Keys.C))
                             {
                                 next_cam();
-                                inputdelay = STDGAMEOVER;
+                                inputdelay = 20;
                             }
                             gameStatusMsg = "Player 2 Aim";
                             firstballhit = 4;
@@ -2957,7 +2957,7 @@ namespace _galreLin
                                     power = 0;
                                     target.Clear();
                                     pocketedingo.Clear();
-                                    inputdelay = STDGAMESTART;
+                                    inputdelay = 100;
                                     gamestate = 4;
                                 }
                             }
@@ -3213,7 +3213,7 @@ namespace _galreLin
                             if (gamePad1State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
                             {
                                 next_cam();
-                                inputdelay = STDGAMEOVER;
+                                inputdelay = 20;
                             }
                             else
                             {
@@ -3287,7 +3287,7 @@ namespace _galreLin
                                             power = 0;
                                             target.Clear();
                                             pocketedingo.Clear();
-                                            inputdelay = STDGAMESTART;
+                                            inputdelay = 100;
                                             ballCue.Play();
                                             gamestate = TIMERP1BIM;
                                         }
@@ -3314,7 +3314,7 @@ namespace _galreLin
                             if (gamePad2State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
                             {
                                 next_cam();
-                                inputdelay = STDGAMEOVER;
+                                inputdelay = 20;
                             }
                             gameStatusMsg = "Player 2 Aim";
                             firstballhit = 4;
@@ -3388,7 +3388,7 @@ namespace _galreLin
                                         power = 0;
                                         target.Clear();
                                         pocketedingo.Clear();
-                                        inputdelay = STDGAMESTART;
+                                        inputdelay = 100;
                                         ballCue.Play();
                                         gamestate = TIMERP2BIM;
                                     }
@@ -3408,7 +3408,7 @@ namespace _galreLin
                         if (inputdelay > 0)
                         {
                             inputdelay--;
-                            if (inputdelay == P1SETWHITE2)
+                            if (inputdelay == 10)
                             {
                                 force_cam(1);
                             }
@@ -3498,7 +3498,7 @@ namespace _galreLin
                         if (inputdelay > 0)
                         {
                             inputdelay--;
-                            if (inputdelay == P1SETWHITE2)
+                            if (inputdelay == 10)
                             {
                                 force_cam(1);
                             }
@@ -3648,7 +3648,7 @@ namespace _galreLin
                             {
                             }
                         }
-                        inputdelay = CPUAIM2;
+                        inputdelay = 40;
                     }
 
                     #endregion
@@ -3678,7 +3678,7 @@ namespace _galreLin
                                 {
                                     mainmenupos--;
                                 }
-                                inputdelay = STDGAMEOVER;
+                                inputdelay = 20;
                             }
                             if (gamePad1State.DPad.Down == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Down))
                             {
@@ -3700,7 +3700,7 @@ namespace _galreLin
                                     }
                                 }
 
-                                inputdelay = STDGAMEOVER;
+                                inputdelay = 20;
                             }
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q))
                             {
@@ -3763,7 +3763,7 @@ namespace _galreLin
                                         players = 1;
                                         currentPlayer = 1;
                                         frames = 1;
-                                        inputdelay = STDGAMESTART;
+                                        inputdelay = 100;
                                         clock = -1;
                                         gametype = 2;
                                         gamestate = TIMERGAMESTART;
@@ -3915,13 +3915,13 @@ namespace _galreLin
                             if (gamePad1State.DPad.Up == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Up))
                             {
                                 // Frames step by 2 so the count stays odd and a match cannot end
-                                // level. It is capped at `P1SELECTCOLOUR2` and never goes below 1.
+                                // level. It is capped at 15 and never goes below 1.
                                 frames += 2;
-                                if (frames > P1SELECTCOLOUR2)
+                                if (frames > 15)
                                 {
-                                    frames = P1SELECTCOLOUR2;
+                                    frames = 15;
                                 }
-                                inputdelay = CPUAIM2;
+                                inputdelay = 40;
                             }
                             if (gamePad1State.DPad.Down == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Down))
                             {
@@ -3929,7 +3929,7 @@ namespace _galreLin
                                 {
                                     frames -= 2;
                                 }
-                                inputdelay = CPUAIM2;
+                                inputdelay = 40;
                             }
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {

@@ -358,13 +358,10 @@ namespace _galreLin {
                 balltype[7] = yellowball;
                 balltype[8] = redball;
                 balltype[9] = yellowball;
-                // P1SETWHITE2, P2SETWHITE2, CPUAIM and P2AIM2 are 10, 11, 12 and 13, so here they
-                // act only as rack slot numbers. Changing any of those state values also moves
-                // which slot gets this model.
-                balltype[P1SETWHITE2] = yellowball;
-                balltype[P2SETWHITE2] = yellowball;
-                balltype[CPUAIM] = redball;
-                balltype[P2AIM2] = yellowball;
+                balltype[10] = yellowball;
+                balltype[11] = yellowball;
+                balltype[12] = redball;
+                balltype[13] = yellowball;
                 balltype[14] = redball;
                 ballcolour[0] = RED;
                 ballcolour[1] = RED;
@@ -376,10 +373,10 @@ namespace _galreLin {
                 ballcolour[7] = RED;
                 ballcolour[8] = RED;
                 ballcolour[9] = RED;
-                ballcolour[P1SETWHITE2] = RED;
-                ballcolour[P2SETWHITE2] = RED;
-                ballcolour[CPUAIM] = RED;
-                ballcolour[P2AIM2] = RED;
+                ballcolour[10] = RED;
+                ballcolour[11] = RED;
+                ballcolour[12] = RED;
+                ballcolour[13] = RED;
                 ballcolour[14] = RED;
             } else {
                 // Standard pool places the black in slot 4, which is the middle of the third row.
@@ -395,10 +392,10 @@ namespace _galreLin {
                     balltype[7] = yellowball;
                     balltype[8] = redball;
                     balltype[9] = yellowball;
-                    balltype[P1SETWHITE2] = yellowball;
-                    balltype[P2SETWHITE2] = yellowball;
-                    balltype[CPUAIM] = redball;
-                    balltype[P2AIM2] = yellowball;
+                    balltype[10] = yellowball;
+                    balltype[11] = yellowball;
+                    balltype[12] = redball;
+                    balltype[13] = yellowball;
                     balltype[14] = redball;
                     ballcolour[0] = RED;
                     ballcolour[1] = RED;
@@ -410,10 +407,10 @@ namespace _galreLin {
                     ballcolour[7] = YELLOW;
                     ballcolour[8] = RED;
                     ballcolour[9] = YELLOW;
-                    ballcolour[P1SETWHITE2] = YELLOW;
-                    ballcolour[P2SETWHITE2] = YELLOW;
-                    ballcolour[CPUAIM] = RED;
-                    ballcolour[P2AIM2] = YELLOW;
+                    ballcolour[10] = YELLOW;
+                    ballcolour[11] = YELLOW;
+                    ballcolour[12] = RED;
+                    ballcolour[13] = YELLOW;
                     ballcolour[14] = RED;
                 }
                 // Against the clock, player 2 gets an all-red rack and player 1 an all-yellow one.
@@ -429,10 +426,10 @@ namespace _galreLin {
                     balltype[7] = redball;
                     balltype[8] = redball;
                     balltype[9] = redball;
-                    balltype[P1SETWHITE2] = redball;
-                    balltype[P2SETWHITE2] = redball;
-                    balltype[CPUAIM] = redball;
-                    balltype[P2AIM2] = redball;
+                    balltype[10] = redball;
+                    balltype[11] = redball;
+                    balltype[12] = redball;
+                    balltype[13] = redball;
                     balltype[14] = redball;
                     ballcolour[0] = RED;
                     ballcolour[1] = RED;
@@ -444,10 +441,10 @@ namespace _galreLin {
                     ballcolour[7] = RED;
                     ballcolour[8] = RED;
                     ballcolour[9] = RED;
-                    ballcolour[P1SETWHITE2] = RED;
-                    ballcolour[P2SETWHITE2] = RED;
-                    ballcolour[CPUAIM] = RED;
-                    ballcolour[P2AIM2] = RED;
+                    ballcolour[10] = RED;
+                    ballcolour[11] = RED;
+                    ballcolour[12] = RED;
+                    ballcolour[13] = RED;
                     ballcolour[14] = RED;
                 }
                 if (gametype == AGAINSTTHECLOCK && currentPlayer == 1) {
@@ -461,10 +458,10 @@ namespace _galreLin {
                     balltype[7] = yellowball;
                     balltype[8] = yellowball;
                     balltype[9] = yellowball;
-                    balltype[P1SETWHITE2] = yellowball;
-                    balltype[P2SETWHITE2] = yellowball;
-                    balltype[CPUAIM] = yellowball;
-                    balltype[P2AIM2] = yellowball;
+                    balltype[10] = yellowball;
+                    balltype[11] = yellowball;
+                    balltype[12] = yellowball;
+                    balltype[13] = yellowball;
                     balltype[14] = yellowball;
                     ballcolour[0] = YELLOW;
                     ballcolour[1] = YELLOW;
@@ -476,10 +473,10 @@ namespace _galreLin {
                     ballcolour[7] = YELLOW;
                     ballcolour[8] = YELLOW;
                     ballcolour[9] = YELLOW;
-                    ballcolour[P1SETWHITE2] = YELLOW;
-                    ballcolour[P2SETWHITE2] = YELLOW;
-                    ballcolour[CPUAIM] = YELLOW;
-                    ballcolour[P2AIM2] = YELLOW;
+                    ballcolour[10] = YELLOW;
+                    ballcolour[11] = YELLOW;
+                    ballcolour[12] = YELLOW;
+                    ballcolour[13] = YELLOW;
                     ballcolour[14] = YELLOW;
                 }
             }
