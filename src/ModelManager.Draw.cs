@@ -336,7 +336,7 @@ namespace _galreLin
                         drawOutlineText("(c) 2010 TALREBEX", new Vector2(100, 550), this.playernames, Color.Black, Color.White, 2);
                     }
                     // flash the thinking... on cpu turn
-                    if (this.gamestate == CPUAIM || this.gamestate == CPUAIM2 || this.gamestate == 5)
+                    if (this.gamestate == CPUAIM || this.gamestate == CPUAIM2 || this.gamestate == CPUAIMSAFETY)
                     {
                         this.flash++;
                         // flash counts up once per drawn frame and resets after passing 50.

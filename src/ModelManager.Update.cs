@@ -374,7 +374,7 @@ namespace _galreLin
                     if (gamestate == BACKTOMAINMENU)
                     {
                         demomode = true;
-                        demogamestate = 1;
+                        demogamestate = DEMOCPUAIM;
                         gamestate = MAINMENU;
                         MediaPlayer.Stop();
                         MediaPlayer.IsRepeating = true;
@@ -422,7 +422,7 @@ namespace _galreLin
                                     MediaPlayer.Play(introMusic);
                                 }
                                 setupTable();
-                                demogamestate = 1;
+                                demogamestate = DEMOCPUAIM;
                                 MediaPlayer.Stop();
                                 MediaPlayer.IsRepeating = true;
                                 if (music)
@@ -441,7 +441,7 @@ namespace _galreLin
                                     MediaPlayer.Play(introMusic);
                                 }
                                 setupTable();
-                                demogamestate = 1;
+                                demogamestate = DEMOCPUAIM;
                                 MediaPlayer.Stop();
                                 MediaPlayer.IsRepeating = true;
                                 if (music)
@@ -457,7 +457,7 @@ namespace _galreLin
                     //STDGAMESTART
                     if (gamestate == STDGAMESTART)
                     {
-                        demogamestate = 0;
+                        demogamestate = DEMOOFF;
                         demomode = false;
 
                         setupTable();
@@ -569,7 +569,7 @@ namespace _galreLin
                     if (gamestate == TIMERGAMESTART2)
                     {
                         currentPlayer = 1;
-                        demogamestate = 0;
+                        demogamestate = DEMOOFF;
                         demomode = false;
 
                         // Timed mode fixes the colours (player 1 on 3, player 2 on 2). The
@@ -657,7 +657,7 @@ namespace _galreLin
                             if (gamePad2State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
                                 ((Game1)Game).camera.zoom = 100;
-                                gamestate = 2;
+                                gamestate = P2AIM;
                                 cam_cueball();
                                 inputdelay = 50;
                                 set_cam(0);
@@ -665,14 +665,14 @@ namespace _galreLin
                         }
                     }
                     #endregion
-                    #region 6
-                    if (gamestate == 6)
+                    #region p1SetWhite
+                    if (gamestate == P1SETWHITE)
                     {
                         target.Clear();
-                        // In the demo, ball in hand always goes to the computer through state 7.
+                        // In the demo, ball in hand always goes to the computer through P2SETWHITE.
                         if (demomode == true)
                         {
-                            gamestate = 7;
+                            gamestate = P2SETWHITE;
                         }
                         if (inputdelay > 0)
                         {
@@ -752,7 +752,7 @@ namespace _galreLin
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
                                 ((Game1)Game).camera.zoom = 100;
-                                gamestate = 0;// player1
+                                gamestate = P1AIM;// player1
                                 cam_cueball();
                                 inputdelay = 50;
                                 set_cam(0);
@@ -770,7 +770,7 @@ namespace _galreLin
 
                     #region standardModeAim
                     //STATE 0
-                    if (gamestate == 0)
+                    if (gamestate == P1AIM)
                     {
                         // In the demo, player 1's turn is handed straight to the computer aim.
                         if (demomode == true)
@@ -879,7 +879,7 @@ namespace _galreLin
                                             pocketedingo.Clear();
                                             inputdelay = 100;
                                             ballCue.Play();
-                                            gamestate = 1;
+                                            gamestate = P1BIM;
                                         }
                                     }
                                 }
@@ -1020,7 +1020,7 @@ namespace _galreLin
                                             pocketedingo.Clear();
                                             inputdelay = 100;
                                             ballCue.Play();
-                                            gamestate = 4;
+                                            gamestate = P2BIM;
                                         }
                                     }
                                 }
@@ -1032,7 +1032,7 @@ namespace _galreLin
 
                     #region standardModeRun1
                     //BALLS MOVING
-                    if (gamestate == 1)
+                    if (gamestate == P1BIM)
                     {
                         if (inputdelay > 0)
                         {
@@ -1083,7 +1083,7 @@ namespace _galreLin
                             {
                                 popupMsg("Miss", 200);
                                 p1foul = true;
-                                gamestate = 2;
+                                gamestate = P2AIM;
                                 ((Game1)Game).camera.zoom = 100;
                             }
                             else
@@ -1123,13 +1123,13 @@ namespace _galreLin
                                 if (p2foul == true)
                                 {
                                     p2foul = false;
-                                    gamestate = 0;
+                                    gamestate = P1AIM;
                                     cam_cueball();
                                     set_cam(0);
                                 }
                                 else
                                 {
-                                    gamestate = 2;//player2
+                                    gamestate = P2AIM;//player2
                                     ((Game1)Game).camera.zoom = 100;
                                 }
                             }
@@ -1150,13 +1150,13 @@ namespace _galreLin
                                     p1foul = true;
                                     popupMsg("FOUL. White ball pocketed", 200);
                                     // After an in-off the cue ball is put back at X = 60 with a
-                                    // random Y. State 7 then gives player 2 ball in hand.
+                                    // random Y. P2SETWHITE then gives player 2 ball in hand.
                                     balls[0].pocketed = false;
                                     do
                                     {
                                     balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                     } while (cueballcollide());
-                                    gamestate = 7;
+                                    gamestate = P2SETWHITE;
                                 }
 
                             }
@@ -1198,19 +1198,19 @@ namespace _galreLin
                             else if (redPocketed == true && yellowPocketed == true)
                             {
                                 // Potting both colours on an open table sends player 1 to choose a
-                                // colour in state 8. If colours were already assigned, it is a
+                                // colour in P1SELECTCOLOUR. If colours were already assigned, it is a
                                 // foul.
                                 if (p1reqcolour1 == p1reqcolour2)
                                 {
                                     //choice was expected but fail to respond.
                                     p1foul = true;
                                     popupMsg("FOUL. Wrong ball pocketed", 200);
-                                    gamestate = 2;
+                                    gamestate = P2AIM;
                                     ((Game1)Game).camera.zoom = 100;
                                 }
                                 else
                                 {
-                                    gamestate = 8;
+                                    gamestate = P1SELECTCOLOUR;
                                 }
                             }
                             else
@@ -1229,7 +1229,7 @@ namespace _galreLin
                                         p1reqcolour2 = 2;
                                         p2reqcolour1 = 3;
                                         p2reqcolour2 = 3;
-                                        gamestate = 0;
+                                        gamestate = P1AIM;
                                         cam_cueball();
                                         set_cam(0);
                                         ((Game1)Game).camera.zoom = 100;
@@ -1238,7 +1238,7 @@ namespace _galreLin
                                     {
                                         if (p1reqcolour1 == 2)
                                         {
-                                            gamestate = 0;
+                                            gamestate = P1AIM;
                                             cam_cueball();
                                             set_cam(0);
                                             ((Game1)Game).camera.zoom = 100;
@@ -1247,7 +1247,7 @@ namespace _galreLin
                                         {
                                             p1foul = true;
                                             popupMsg("FOUL. Wrong ball pocketed", 200);
-                                            gamestate = 2;
+                                            gamestate = P2AIM;
                                             ((Game1)Game).camera.zoom = 100;
                                         }
                                     }
@@ -1261,7 +1261,7 @@ namespace _galreLin
                                         p1reqcolour2 = 3;
                                         p2reqcolour1 = 2;
                                         p2reqcolour2 = 2;
-                                        gamestate = 0;
+                                        gamestate = P1AIM;
                                         cam_cueball();
                                         set_cam(0);
                                         ((Game1)Game).camera.zoom = 100;
@@ -1270,7 +1270,7 @@ namespace _galreLin
                                     {
                                         if (p1reqcolour1 == 3)
                                         {
-                                            gamestate = 0;
+                                            gamestate = P1AIM;
                                             cam_cueball();
                                             set_cam(0);
                                             ((Game1)Game).camera.zoom = 100;
@@ -1279,7 +1279,7 @@ namespace _galreLin
                                         {
                                             popupMsg("FOUL. Wrong ball pocketed", 200);
                                             p1foul = true;
-                                            gamestate = 2;
+                                            gamestate = P2AIM;
                                             ((Game1)Game).camera.zoom = 100;
                                         }
                                     }
@@ -1289,13 +1289,13 @@ namespace _galreLin
                         }
                         #endregion
 
-                        // Any foul found above passes the turn to player 2. The exception is state
-                        // 7, where the in-off branch has already handed over ball in hand.
+                        // Any foul found above passes the turn to player 2. The exception is
+                        // P2SETWHITE, where the in-off branch has already handed over ball in hand.
                         if (p1foul == true)
                         {
-                            if (gamestate != 7)
+                            if (gamestate != P2SETWHITE)
                             {
-                                gamestate = 2;
+                                gamestate = P2AIM;
                                 ((Game1)Game).camera.zoom = 100;
                             }
                         }
@@ -1304,7 +1304,7 @@ namespace _galreLin
                     #endregion
                     #region standardModeChooseBalls1
                     //STATE 8
-                    if (gamestate == 8)
+                    if (gamestate == P1SELECTCOLOUR)
                     {
                         if (inputdelay > 0)
                         {
@@ -1353,7 +1353,7 @@ namespace _galreLin
 
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
-                                gamestate = 0;
+                                gamestate = P1AIM;
                                 popupmsgTimeout = 10;
                                 inputdelay = 50;
                                 set_cam(0);
@@ -1365,7 +1365,7 @@ namespace _galreLin
 
                     #region standardModeChooseBalls2
                     //STATE 9
-                    if (gamestate == 9)
+                    if (gamestate == P2SELECTCOLOUR)
                     {
                         if (inputdelay > 0)
                         {
@@ -1422,7 +1422,7 @@ namespace _galreLin
 
                             if (gamePad2State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
-                                gamestate = 2;
+                                gamestate = P2AIM;
                                 popupmsgTimeout = 10;
                                 inputdelay = 50;
                                 set_cam(0);
@@ -1635,7 +1635,7 @@ namespace _galreLin
                             if (popupmsgTimeout <= 0)
                             {
                                 popupMsg(p1name + " to break", 200);
-                                gamestate = 6;//p1white
+                                gamestate = P1SETWHITE;//p1white
                             }
                         }
                     }
@@ -1651,7 +1651,7 @@ namespace _galreLin
                             if (popupmsgTimeout <= 0)
                             {
                                 popupMsg(p2name + " to break", 200);
-                                gamestate = 7;//p2white
+                                gamestate = P2SETWHITE;//p2white
                             }
                         }
 
@@ -1667,7 +1667,7 @@ namespace _galreLin
 
 
                     //STATE 3
-                    if (gamestate == 3)
+                    if (gamestate == CPUSHOOT)
                     {
                         if (inputdelay > 0)
                         {
@@ -1683,7 +1683,7 @@ namespace _galreLin
                             balls[0].yvel = 0 - dirfacevect.Y * 6;
                             target.Clear();
                             ballCue.Play();
-                            gamestate = 4;
+                            gamestate = P2BIM;
                         }
                     }
 
@@ -1706,7 +1706,7 @@ namespace _galreLin
 
 
                     //STATE 2
-                    if (gamestate == 2)
+                    if (gamestate == P2AIM)
                     {
                         if (inputdelay > 0)
                         {
@@ -1886,7 +1886,7 @@ namespace _galreLin
                                             if (pocketedcolour == p2reqcolour1 || pocketedcolour == p2reqcolour2)
                                             {
                                                 inputdelay = 50;
-                                                gamestate = 3;
+                                                gamestate = CPUSHOOT;
                                             }
                                         }
                                         // On a break shot, a simulated shot that keeps the cue
@@ -1903,7 +1903,7 @@ namespace _galreLin
                                                     tangle += ((Game1)Game).rnd.Next(1, 10) * 0.01f;
                                                     ((Game1)Game).camera.VerticalAngle = tangle;
                                                     inputdelay = 50;
-                                                    gamestate = 3;
+                                                    gamestate = CPUSHOOT;
                                                 }
                                             }
                                         }
@@ -1917,10 +1917,10 @@ namespace _galreLin
                                 else
                                 {
                                     // If the sweep passes 3.1 without finding a pot, the computer
-                                    // moves to state 5, which sweeps again from -3.1 looking for a
+                                    // moves to CPUAIMSAFETY, which sweeps again from -3.1 looking for a
                                     // safe shot.
                                     tangle = -3.1f;
-                                    gamestate = 5;
+                                    gamestate = CPUAIMSAFETY;
                                 }
                             }
                         }
@@ -1933,7 +1933,7 @@ namespace _galreLin
                     #region standardCPU2
 
                     //STATE 5
-                    if (gamestate == 5)
+                    if (gamestate == CPUAIMSAFETY)
                     {
                         if (inputdelay > 0)
                         {
@@ -1997,13 +1997,13 @@ namespace _galreLin
                                         balls[i].yvel = 0;
                                         i += 1;
                                     }
-                                    // State 5 accepts the first angle whose simulation pockets
+                                    // CPUAIMSAFETY accepts the first angle whose simulation pockets
                                     // nothing and keeps the cue ball on the table. This simulation
                                     // runs for 100 steps instead of 80.
                                     if (pocketedcount == 0 && balls[0].tpocketed == false)
                                     {
                                         inputdelay = 10;
-                                        gamestate = 3;
+                                        gamestate = CPUSHOOT;
                                     }
                                 }
                                 else
@@ -2016,7 +2016,7 @@ namespace _galreLin
                             {
                                 // If the safety sweep also fails, the computer shoots at whatever
                                 // angle it has reached.
-                                gamestate = 3;
+                                gamestate = CPUSNOOKERED;
                             }
                         }
                         target.Clear();
@@ -2026,7 +2026,7 @@ namespace _galreLin
                     #region demoMode
 
                     //DEMOMODE2
-                    if (demogamestate == 2)
+                    if (demogamestate == DEMOBIM)
                     {
                         if (inputdelay > 0)
                         {
@@ -2064,7 +2064,7 @@ namespace _galreLin
                             }
 
 
-                            demogamestate = 1;
+                            demogamestate = DEMOCPUAIM;
                         }
                         #endregion
 
@@ -2072,7 +2072,7 @@ namespace _galreLin
 
 
                     //DEMOMODE STATE 3
-                    if (demogamestate == 3)
+                    if (demogamestate == DEMOCPUSHOOT)
                     {
                         if (inputdelay > 0)
                         {
@@ -2084,11 +2084,11 @@ namespace _galreLin
                         balls[0].yvel = 0 - dirfacevect.Y * 6;
                         target.Clear();
 
-                        demogamestate = 2;
+                        demogamestate = DEMOBIM;
                     }
 
                     //DEMOMODE1
-                    if (demogamestate == 1)
+                    if (demogamestate == DEMOCPUAIM)
                     {
                         set_cam(0);
                         cam_cueball();
@@ -2229,7 +2229,7 @@ namespace _galreLin
                                         if (pocketedcolour == p2reqcolour1 || pocketedcolour == p2reqcolour2)
                                         {
                                             inputdelay = 10;
-                                            demogamestate = 3;
+                                            demogamestate = DEMOCPUSHOOT;
                                         }
                                     }
                                     if (breakshot == true)
@@ -2241,7 +2241,7 @@ namespace _galreLin
                                                 tangle += ((Game1)Game).rnd.Next(1, 10) * 0.01f;
                                                 ((Game1)Game).camera.VerticalAngle = tangle;
                                                 inputdelay = 10;
-                                                demogamestate = 3;
+                                                demogamestate = DEMOCPUSHOOT;
                                             }
                                         }
                                     }
@@ -2255,13 +2255,13 @@ namespace _galreLin
                             else
                             {
                                 tangle = -3.1f;
-                                demogamestate = 4;
+                                demogamestate = DEMOCPUAIMSAFETY;
                             }
                         }
                     }
 
                     //DEMOMODE4
-                    if (demogamestate == 4)
+                    if (demogamestate == DEMOCPUAIMSAFETY)
                     {
                         if (inputdelay > 0)
                         {
@@ -2327,7 +2327,7 @@ namespace _galreLin
                                 if (pocketedcount == 0 && balls[0].tpocketed == false)
                                 {
                                     inputdelay = 10;
-                                    demogamestate = 3;
+                                    demogamestate = DEMOCPUSHOOT;
                                 }
                             }
                             else
@@ -2338,7 +2338,7 @@ namespace _galreLin
                         }
                         else
                         {
-                            demogamestate = 3;
+                            demogamestate = DEMOCPUSHOOT;
                         }
                     }
                     #endregion
@@ -2346,7 +2346,7 @@ namespace _galreLin
                     #region rpgamemodeRun1
                     //STATE 4
                     //BALLS MOVING
-                    if (gamestate == 4)
+                    if (gamestate == P2BIM)
                     {
                         if (inputdelay > 0)
                         {
@@ -2389,8 +2389,8 @@ namespace _galreLin
 
 
                         #region checkForEndOfShot
-                        // End-of-shot rules for player 2 mirror player 1's. Turns pass to state 0
-                        // or 2, and ball in hand after an in-off goes to player 1 through state 6.
+                        // End-of-shot rules for player 2 mirror player 1's. Turns pass to P1AIM
+                        // or P2AIM, and ball in hand after an in-off goes to player 1 through P1SETWHITE.
                         if (areBallsMoving() == false)
                         {
                             // END OF SHOT!
@@ -2398,7 +2398,7 @@ namespace _galreLin
                             {
                                 popupMsg("Miss", 200);
                                 p2foul = true;
-                                gamestate = 0;
+                                gamestate = P1AIM;
                                 set_cam(0);
                                 ((Game1)Game).camera.zoom = 100;
                             }
@@ -2433,11 +2433,11 @@ namespace _galreLin
                                 if (p1foul == true)
                                 {
                                     p1foul = false;
-                                    gamestate = 2;//player2
+                                    gamestate = P2AIM;//player2
                                 }
                                 else
                                 {
-                                    gamestate = 0;
+                                    gamestate = P1AIM;
                                     cam_cueball();
                                     ((Game1)Game).camera.zoom = 100;
                                     set_cam(0);
@@ -2463,7 +2463,7 @@ namespace _galreLin
                                     {
                                     balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                     } while (cueballcollide());
-                                    gamestate = 6;
+                                    gamestate = P1SETWHITE;
                                 }
 
 
@@ -2507,12 +2507,12 @@ namespace _galreLin
                                     //choice was expected but fail to respond.
                                     p2foul = true;
                                     popupMsg("FOUL. Wrong ball pocketed", 200);
-                                    gamestate = 2;
+                                    gamestate = P2AIM;
                                     ((Game1)Game).camera.zoom = 100;
                                 }
                                 else
                                 {
-                                    gamestate = 9;
+                                    gamestate = P2SELECTCOLOUR;
                                 }
                             }
                             else
@@ -2525,21 +2525,21 @@ namespace _galreLin
                                         p2reqcolour2 = 2;
                                         p1reqcolour1 = 3;
                                         p1reqcolour2 = 3;
-                                        gamestate = 2;
+                                        gamestate = P2AIM;
                                         ((Game1)Game).camera.zoom = 100;
                                     }
                                     else
                                     {
                                         if (p2reqcolour1 == 2)
                                         {
-                                            gamestate = 2;
+                                            gamestate = P2AIM;
                                             ((Game1)Game).camera.zoom = 100;
                                         }
                                         else
                                         {
                                             p2foul = true;
                                             popupMsg("FOUL. Wrong ball pocketed", 200);
-                                            gamestate = 0;
+                                            gamestate = P1AIM;
                                             cam_cueball();
                                             ((Game1)Game).camera.zoom = 100;
                                             set_cam(0);
@@ -2555,7 +2555,7 @@ namespace _galreLin
                                         p2reqcolour2 = 3;
                                         p1reqcolour1 = 2;
                                         p1reqcolour2 = 2;
-                                        gamestate = 2;
+                                        gamestate = P2AIM;
                                         ((Game1)Game).camera.zoom = 100;
                                     }
                                     else
@@ -2563,14 +2563,14 @@ namespace _galreLin
                                         if (p2reqcolour1 == 3)
                                         {
                                             //right
-                                            gamestate = 2;
+                                            gamestate = P2AIM;
                                             ((Game1)Game).camera.zoom = 100;
                                         }
                                         else
                                         {
                                             popupMsg("FOUL. Wrong ball pocketed", 200);
                                             p2foul = true;
-                                            gamestate = 0;
+                                            gamestate = P1AIM;
                                             cam_cueball();
                                             ((Game1)Game).camera.zoom = 100;
                                             set_cam(0);
@@ -2584,13 +2584,13 @@ namespace _galreLin
 
 
 
-                        // A player 2 foul returns the turn to player 1 unless state 6 (ball in
+                        // A player 2 foul returns the turn to player 1 unless P1SETWHITE (ball in
                         // hand) is already set.
                         if (p2foul == true)
                         {
-                            if (gamestate != 6)
+                            if (gamestate != P1SETWHITE)
                             {
-                                gamestate = 0;
+                                gamestate = P1AIM;
                                 cam_cueball();
                                 ((Game1)Game).camera.zoom = 100;
                                 set_cam(0);
@@ -2604,7 +2604,7 @@ namespace _galreLin
 
 
                     //STATE 7
-                    if (gamestate == 7)
+                    if (gamestate == P2SETWHITE)
                     {
                         target.Clear();
                         if (inputdelay > 0)
@@ -2750,7 +2750,7 @@ namespace _galreLin
                                 if (gamePad2State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                                 {
                                     ((Game1)Game).camera.zoom = 100;
-                                    gamestate = 2;
+                                    gamestate = P2AIM;
                                     cam_cueball();
                                     inputdelay = 50;
                                     set_cam(0);
@@ -2767,7 +2767,7 @@ namespace _galreLin
 
 
                     //STATE 6
-                    // States 6 and P1SETWHITE2 run in the blocks of region 6 above; like 233 and
+                    // P1SETWHITE and P1SETWHITE2 run in the blocks of region p1SetWhite above; like 233 and
                     // 332, this copy and the next are kept out of play, so the cue ball in hand
                     // moves 0.5 a frame and the delay counts down once.
                     if (gamestate == 66)
@@ -2775,7 +2775,7 @@ namespace _galreLin
                         target.Clear();
                         if (demomode == true)
                         {
-                            gamestate = 7;
+                            gamestate = P2SETWHITE;
                         }
                         if (inputdelay > 0)
                         {
@@ -2859,7 +2859,7 @@ namespace _galreLin
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
                             {
                                 ((Game1)Game).camera.zoom = 100;
-                                gamestate = 0;//player1
+                                gamestate = P1AIM;//player1
                                 cam_cueball();
                                 inputdelay = 50;
                                 set_cam(0);
@@ -2958,7 +2958,7 @@ namespace _galreLin
                                     target.Clear();
                                     pocketedingo.Clear();
                                     inputdelay = 100;
-                                    gamestate = 4;
+                                    gamestate = P2BIM;
                                 }
                             }
                         }

@@ -60,7 +60,7 @@ namespace _galreLin {
 
         private const int CPUSNOOKERED = 3;
 
-        private int demogamestate = 1;
+        private int demogamestate = DEMOCPUAIM;
         private int gTime = 0;
 
         private const int P1SETWHITE = 6;
