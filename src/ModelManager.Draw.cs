@@ -147,20 +147,20 @@ namespace _galreLin
                         }
                         else
                         {
-                            // Equal required colours mean one colour is assigned: 2 draws red, 3
-                            // yellow and 1 black. Any other value draws no ball, but the potted
+                            // Equal required colours mean one colour is assigned, and its ball is
+                            // drawn. Any other value draws no ball, but the potted
                             // count is still shown.
-                            if (this.p1reqcolour1 == 2)
+                            if (this.p1reqcolour1 == RED)
                             {
                                 ((Game1)Game).spriteBatch.Draw(this.ballred, new Vector2(200, 150), Color.White);
                             }
 
-                            if (this.p1reqcolour1 == 3)
+                            if (this.p1reqcolour1 == YELLOW)
                             {
                                 ((Game1)Game).spriteBatch.Draw(this.ballyellow, new Vector2(200, 150), Color.White);
                             }
 
-                            if (this.p1reqcolour1 == 1)
+                            if (this.p1reqcolour1 == BLACK)
                             {
                                 ((Game1)Game).spriteBatch.Draw(this.ballblack, new Vector2(200, 150), Color.White);
                             }
@@ -179,17 +179,17 @@ namespace _galreLin
                         }
                         else
                         {
-                            if (this.p2reqcolour1 == 2)
+                            if (this.p2reqcolour1 == RED)
                             {
                                 ((Game1)Game).spriteBatch.Draw(this.ballred, new Vector2(898, 150), Color.White);
                             }
 
-                            if (this.p2reqcolour1 == 3)
+                            if (this.p2reqcolour1 == YELLOW)
                             {
                                 ((Game1)Game).spriteBatch.Draw(this.ballyellow, new Vector2(898, 150), Color.White);
                             }
 
-                            if (this.p2reqcolour1 == 1)
+                            if (this.p2reqcolour1 == BLACK)
                             {
                                 ((Game1)Game).spriteBatch.Draw(this.ballblack, new Vector2(898, 150), Color.White);
                             }

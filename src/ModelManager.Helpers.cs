@@ -476,7 +476,7 @@ namespace _galreLin {
 
         /// <summary>
         /// A player with no ball of their colour left on the table is put on the black (both
-        /// required colours 1), as the computer's aim does for itself, so the end-of-shot rules let
+        /// required colours BLACK), as the computer's aim does for itself, so the end-of-shot rules let
         /// a clean black win.
         /// </summary>
         private void onTheBlack(ref int reqcolour1, ref int reqcolour2) {
@@ -485,8 +485,8 @@ namespace _galreLin {
                     return;
                 }
             }
-            reqcolour1 = 1;
-            reqcolour2 = 1;
+            reqcolour1 = BLACK;
+            reqcolour2 = BLACK;
         }
 
         private void clearPocketed() {
@@ -498,15 +498,15 @@ namespace _galreLin {
         }
 
         /// <summary>
-        /// Colour codes, as the flags show: 0 is white, 1 black, 2 red, 3 yellow. pktcount counts
+        /// Sets the pocketed flag of the colour. pktcount counts
         /// every call, including any other colour.
         /// </summary>
         private void setPocketed(int colour) {
             pktcount++;
-            if (colour == 2) { redPocketed = true; }
-            if (colour == 3) { yellowPocketed = true; }
-            if (colour == 1) { blackPocketed = true; }
-            if (colour == 0) { whitePocketed = true; }
+            if (colour == RED) { redPocketed = true; }
+            if (colour == YELLOW) { yellowPocketed = true; }
+            if (colour == BLACK) { blackPocketed = true; }
+            if (colour == WHITE) { whitePocketed = true; }
         }
 
         /// <summary>
@@ -606,10 +606,10 @@ namespace _galreLin {
                                 if (dist < ballDiameter) {
                                     ballCollide(i, j);
                                     if (i == 0 || j == 0) {
-                                        // The value 4 marks that nothing has been hit yet, so only
+                                        // NONE marks that nothing has been hit yet, so only
                                         // the colour of the first ball the cue ball touches this
                                         // shot is recorded.
-                                        if (firstballhit == 4) {
+                                        if (firstballhit == NONE) {
                                             if (i == 0) {
                                                 firstballhit = balls[j].colour;
                                             }

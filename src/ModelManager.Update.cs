@@ -461,10 +461,10 @@ namespace _galreLin
                         demomode = false;
 
                         setupTable();
-                        p1reqcolour1 = 3;
-                        p1reqcolour2 = 2;
-                        p2reqcolour1 = 3;
-                        p2reqcolour2 = 2;
+                        p1reqcolour1 = YELLOW;
+                        p1reqcolour2 = RED;
+                        p2reqcolour1 = YELLOW;
+                        p2reqcolour2 = RED;
                         // `Next(1, 3)` excludes its upper bound, so the breaker is 1 or 2.
                         playerbreak = ((Game1)Game).rnd.Next(1, 3);
                         p1score = 0;
@@ -572,12 +572,12 @@ namespace _galreLin
                         demogamestate = DEMOOFF;
                         demomode = false;
 
-                        // Timed mode fixes the colours (player 1 on 3, player 2 on 2). The
+                        // Timed mode fixes the colours (player 1 on YELLOW, player 2 on RED). The
                         // open-table rules are never used there.
-                        p1reqcolour1 = 3;
-                        p1reqcolour2 = 3;
-                        p2reqcolour1 = 2;
-                        p2reqcolour2 = 2;
+                        p1reqcolour1 = YELLOW;
+                        p1reqcolour2 = YELLOW;
+                        p2reqcolour1 = RED;
+                        p2reqcolour2 = RED;
                         playerbreak = 1;
                         p1score = 0;
                         p2score = 0;
@@ -785,9 +785,9 @@ namespace _galreLin
                         else
                         {
                             gameStatusMsg = "Player 1 Aim";
-                            // 4 is the "nothing hit yet" marker. The ball-moving state reads it at
+                            // NONE is the "nothing hit yet" marker. The ball-moving state reads it at
                             // end of shot to call a miss.
-                            firstballhit = 4;
+                            firstballhit = NONE;
                             p1foul = false;
                             onTheBlack(ref p1reqcolour1, ref p1reqcolour2);
                             if (gamePad1State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
@@ -945,7 +945,7 @@ namespace _galreLin
                                     inputdelay = 20;
                                 }
                                 gameStatusMsg = "Player 2 Aim";
-                                firstballhit = 4;
+                                firstballhit = NONE;
                                 p2foul = false;
                                 onTheBlack(ref p2reqcolour1, ref p2reqcolour2);
                                 if (gamePad2State.DPad.Up == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Up))
@@ -1072,14 +1072,14 @@ namespace _galreLin
                         }
 
                         #region checkForEndOfShot
-                        // End-of-shot rules for player 1. A required-colour pair that differs (2
-                        // and 3) means the table is still open. An equal pair means the colour is
-                        // assigned, and 1 means player 1 is on the black. `firstballhit` still at
-                        // 4 means the cue ball touched nothing.
+                        // End-of-shot rules for player 1. A required-colour pair that differs (RED
+                        // and YELLOW) means the table is still open. An equal pair means the colour is
+                        // assigned, and BLACK means player 1 is on the black. `firstballhit` still at
+                        // NONE means the cue ball touched nothing.
                         if (areBallsMoving() == false)
                         {
                             // END OF SHOT!
-                            if (firstballhit == 4)
+                            if (firstballhit == NONE)
                             {
                                 popupMsg("Miss", 200);
                                 p1foul = true;
@@ -1090,9 +1090,9 @@ namespace _galreLin
                             {
                                 // Hitting the black first is a foul unless player 1 is on the
                                 // black.
-                                if (p1reqcolour1 != 1)
+                                if (p1reqcolour1 != BLACK)
                                 {
-                                    if (firstballhit == 1)
+                                    if (firstballhit == BLACK)
                                     {
                                         p1foul = true;
                                         popupMsg("FOUL. Black hit first", 200);
@@ -1164,7 +1164,7 @@ namespace _galreLin
                             {
 
                                 // The black potted before player 1 is on it loses the frame.
-                                if (p1reqcolour1 != 1)
+                                if (p1reqcolour1 != BLACK)
                                 {
                                     p1foul = false;
                                     gameStatusMsg = "P2 WIN";
@@ -1225,10 +1225,10 @@ namespace _galreLin
                                     // again.
                                     if (p1reqcolour1 != p1reqcolour2)
                                     {
-                                        p1reqcolour1 = 2;
-                                        p1reqcolour2 = 2;
-                                        p2reqcolour1 = 3;
-                                        p2reqcolour2 = 3;
+                                        p1reqcolour1 = RED;
+                                        p1reqcolour2 = RED;
+                                        p2reqcolour1 = YELLOW;
+                                        p2reqcolour2 = YELLOW;
                                         gamestate = P1AIM;
                                         cam_cueball();
                                         set_cam(0);
@@ -1236,7 +1236,7 @@ namespace _galreLin
                                     }
                                     else
                                     {
-                                        if (p1reqcolour1 == 2)
+                                        if (p1reqcolour1 == RED)
                                         {
                                             gamestate = P1AIM;
                                             cam_cueball();
@@ -1257,10 +1257,10 @@ namespace _galreLin
                                 {
                                     if (p1reqcolour1 != p1reqcolour2)
                                     {
-                                        p1reqcolour1 = 3;
-                                        p1reqcolour2 = 3;
-                                        p2reqcolour1 = 2;
-                                        p2reqcolour2 = 2;
+                                        p1reqcolour1 = YELLOW;
+                                        p1reqcolour2 = YELLOW;
+                                        p2reqcolour1 = RED;
+                                        p2reqcolour2 = RED;
                                         gamestate = P1AIM;
                                         cam_cueball();
                                         set_cam(0);
@@ -1268,7 +1268,7 @@ namespace _galreLin
                                     }
                                     else
                                     {
-                                        if (p1reqcolour1 == 3)
+                                        if (p1reqcolour1 == YELLOW)
                                         {
                                             gamestate = P1AIM;
                                             cam_cueball();
@@ -1313,10 +1313,10 @@ namespace _galreLin
                         else
                         {
                             currentPlayer = 1;
-                            p1reqcolour1 = 2;
-                            p1reqcolour2 = 2;
-                            p2reqcolour1 = 3;
-                            p2reqcolour2 = 3;
+                            p1reqcolour1 = RED;
+                            p1reqcolour2 = RED;
+                            p2reqcolour1 = YELLOW;
+                            p2reqcolour2 = YELLOW;
                             popupMsg("Choose ball", 999);
                             gamestate = P1SELECTCOLOUR2;
                             set_cam(1);
@@ -1338,17 +1338,17 @@ namespace _galreLin
                             currentPlayer = 1;
                             if (gamePad1State.DPad.Left == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Left))
                             {
-                                p1reqcolour1 = 2;//red
-                                p1reqcolour2 = 2;
-                                p2reqcolour1 = 3;
-                                p2reqcolour2 = 3;
+                                p1reqcolour1 = RED;
+                                p1reqcolour2 = RED;
+                                p2reqcolour1 = YELLOW;
+                                p2reqcolour2 = YELLOW;
                             }
                             if (gamePad1State.DPad.Right == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Right))
                             {
-                                p1reqcolour1 = 3;
-                                p1reqcolour2 = 3;
-                                p2reqcolour1 = 2;//red
-                                p2reqcolour2 = 2;
+                                p1reqcolour1 = YELLOW;
+                                p1reqcolour2 = YELLOW;
+                                p2reqcolour1 = RED;
+                                p2reqcolour2 = RED;
                             }
 
                             if (gamePad1State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
@@ -1374,10 +1374,10 @@ namespace _galreLin
                         else
                         {
                             currentPlayer = 2;
-                            p1reqcolour1 = 2;
-                            p1reqcolour2 = 2;
-                            p2reqcolour1 = 3;
-                            p2reqcolour2 = 3;
+                            p1reqcolour1 = RED;
+                            p1reqcolour2 = RED;
+                            p2reqcolour1 = YELLOW;
+                            p2reqcolour2 = YELLOW;
 
                             if (players == 2)
                             {
@@ -1407,17 +1407,17 @@ namespace _galreLin
                             currentPlayer = 2;
                             if (gamePad2State.DPad.Left == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Left))
                             {
-                                p1reqcolour1 = 2;//red
-                                p1reqcolour2 = 2;
-                                p2reqcolour1 = 3;
-                                p2reqcolour2 = 3;
+                                p1reqcolour1 = RED;
+                                p1reqcolour2 = RED;
+                                p2reqcolour1 = YELLOW;
+                                p2reqcolour2 = YELLOW;
                             }
                             if (gamePad2State.DPad.Right == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Right))
                             {
-                                p1reqcolour1 = 3;
-                                p1reqcolour2 = 3;
-                                p2reqcolour1 = 2;//red
-                                p2reqcolour2 = 2;
+                                p1reqcolour1 = YELLOW;
+                                p1reqcolour2 = YELLOW;
+                                p2reqcolour1 = RED;
+                                p2reqcolour2 = RED;
                             }
 
                             if (gamePad2State.Buttons.A == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Q) == true)
@@ -1483,10 +1483,10 @@ namespace _galreLin
                             {
                                 p1foul = false;
                                 p2foul = false;
-                                p1reqcolour1 = 3;
-                                p1reqcolour2 = 3;
-                                p2reqcolour1 = 2;
-                                p2reqcolour2 = 2;
+                                p1reqcolour1 = YELLOW;
+                                p1reqcolour2 = YELLOW;
+                                p2reqcolour1 = RED;
+                                p2reqcolour2 = RED;
                                 setupTable();
                                 do
                                 {
@@ -1554,12 +1554,12 @@ namespace _galreLin
                                 }
                                 if (gamestate != STDGAMEOVER)
                                 {
-                                    // A pair of 2 and 3 marks the new frame's table as open for
+                                    // A pair of RED and YELLOW marks the new frame's table as open for
                                     // both players.
-                                    p1reqcolour1 = 2;
-                                    p1reqcolour2 = 3;
-                                    p2reqcolour1 = 2;
-                                    p2reqcolour2 = 3;
+                                    p1reqcolour1 = RED;
+                                    p1reqcolour2 = YELLOW;
+                                    p2reqcolour1 = RED;
+                                    p2reqcolour2 = YELLOW;
                                     setupTable();
                                     int gametemp = p1score + p2score + 1;
                                     do
@@ -1784,7 +1784,7 @@ namespace _galreLin
                             else
                             {
                                 currentPlayer = 2;
-                                firstballhit = 4;
+                                firstballhit = NONE;
                                 p2foul = false;
                                 clearPocketed();
                                 pocketedcount = 0;
@@ -1815,13 +1815,13 @@ namespace _galreLin
                                     i += 1;
                                 }
                                 // When no unpocketed ball of the computer's colour remains, both
-                                // required colours become 1. That puts the computer on the black,
-                                // and the shot-end rules treat 1 as "black is legal".
+                                // required colours become BLACK. That puts the computer on the black,
+                                // and the shot-end rules treat BLACK as "black is legal".
                                 if (masteri == 0)
                                 {
 
-                                    p2reqcolour1 = 1;
-                                    p2reqcolour2 = 1;
+                                    p2reqcolour1 = BLACK;
+                                    p2reqcolour2 = BLACK;
                                 }
 
                                 // Each frame tests one candidate angle. It saves every ball
@@ -1944,7 +1944,7 @@ namespace _galreLin
                             currentPlayer = 2;
                             pocketedcount = 0;
                             clearPocketed();
-                            firstballhit = 4;
+                            firstballhit = NONE;
                             int count = 0;
                             float[] ballposxt;
                             float[] ballposyt;
@@ -2092,8 +2092,8 @@ namespace _galreLin
                     {
                         set_cam(0);
                         cam_cueball();
-                        p2reqcolour1 = 2;
-                        p2reqcolour2 = 3;
+                        p2reqcolour1 = RED;
+                        p2reqcolour2 = YELLOW;
                         if (inputdelay > 0)
                         {
                             inputdelay--;
@@ -2117,7 +2117,7 @@ namespace _galreLin
                         else
                         {
                             currentPlayer = 2;
-                            firstballhit = 4;
+                            firstballhit = NONE;
                             p2foul = false;
                             clearPocketed();
                             pocketedcount = 0;
@@ -2144,7 +2144,7 @@ namespace _galreLin
 
                                 i += 1;
                             }
-                            // In the demo, once no balls of colour 2 remain, the table is reset
+                            // In the demo, once no RED balls remain, the table is reset
                             // instead of going on the black.
                             if (masteri == 0)
                             {
@@ -2270,7 +2270,7 @@ namespace _galreLin
                         currentPlayer = 2;
                         pocketedcount = 0;
                         clearPocketed();
-                        firstballhit = 4;
+                        firstballhit = NONE;
                         int count = 0;
                         float[] ballposxt;
                         float[] ballposyt;
@@ -2394,7 +2394,7 @@ namespace _galreLin
                         if (areBallsMoving() == false)
                         {
                             // END OF SHOT!
-                            if (firstballhit == 4)
+                            if (firstballhit == NONE)
                             {
                                 popupMsg("Miss", 200);
                                 p2foul = true;
@@ -2404,9 +2404,9 @@ namespace _galreLin
                             }
                             else
                             {
-                                if (p2reqcolour1 != 1)
+                                if (p2reqcolour1 != BLACK)
                                 {
-                                    if (firstballhit == 1)
+                                    if (firstballhit == BLACK)
                                     {
                                         p2foul = true;
                                         popupMsg("FOUL. Black hit first", 200);
@@ -2471,7 +2471,7 @@ namespace _galreLin
                             else if (blackPocketed == true)
                             {
 
-                                if (p2reqcolour1 != 1)
+                                if (p2reqcolour1 != BLACK)
                                 {
                                     p2foul = false;
                                     gameStatusMsg = "P1 WIN";
@@ -2521,16 +2521,16 @@ namespace _galreLin
                                 {
                                     if (p2reqcolour1 != p2reqcolour2)
                                     {
-                                        p2reqcolour1 = 2;
-                                        p2reqcolour2 = 2;
-                                        p1reqcolour1 = 3;
-                                        p1reqcolour2 = 3;
+                                        p2reqcolour1 = RED;
+                                        p2reqcolour2 = RED;
+                                        p1reqcolour1 = YELLOW;
+                                        p1reqcolour2 = YELLOW;
                                         gamestate = P2AIM;
                                         ((Game1)Game).camera.zoom = 100;
                                     }
                                     else
                                     {
-                                        if (p2reqcolour1 == 2)
+                                        if (p2reqcolour1 == RED)
                                         {
                                             gamestate = P2AIM;
                                             ((Game1)Game).camera.zoom = 100;
@@ -2551,16 +2551,16 @@ namespace _galreLin
                                 {
                                     if (p2reqcolour1 != p2reqcolour2)
                                     {
-                                        p2reqcolour1 = 3;
-                                        p2reqcolour2 = 3;
-                                        p1reqcolour1 = 2;
-                                        p1reqcolour2 = 2;
+                                        p2reqcolour1 = YELLOW;
+                                        p2reqcolour2 = YELLOW;
+                                        p1reqcolour1 = RED;
+                                        p1reqcolour2 = RED;
                                         gamestate = P2AIM;
                                         ((Game1)Game).camera.zoom = 100;
                                     }
                                     else
                                     {
-                                        if (p2reqcolour1 == 3)
+                                        if (p2reqcolour1 == YELLOW)
                                         {
                                             //right
                                             gamestate = P2AIM;
@@ -2888,7 +2888,7 @@ namespace _galreLin
                                 inputdelay = 20;
                             }
                             gameStatusMsg = "Player 2 Aim";
-                            firstballhit = 4;
+                            firstballhit = NONE;
                             p2foul = false;
                             if (gamePad2State.DPad.Up == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Up))
                             {
@@ -3208,7 +3208,7 @@ namespace _galreLin
                         else
                         {
                             gameStatusMsg = "Player 1 Aim";
-                            firstballhit = 4;
+                            firstballhit = NONE;
                             p1foul = false;
                             if (gamePad1State.Buttons.Y == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.C))
                             {
@@ -3317,7 +3317,7 @@ namespace _galreLin
                                 inputdelay = 20;
                             }
                             gameStatusMsg = "Player 2 Aim";
-                            firstballhit = 4;
+                            firstballhit = NONE;
                             p2foul = false;
                             if (gamePad2State.DPad.Up == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Up))
                             {
