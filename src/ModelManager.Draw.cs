@@ -118,7 +118,7 @@ namespace _galreLin
                     }
                     // if in game, show the number of frames
 
-                    if (this.gamestate < 90 && this.gametype != 2 && !this.hideframes)
+                    if (this.gamestate < 90 && this.gametype != AGAINSTTHECLOCK && !this.hideframes)
                     {
                         // The game counter is shown only while the game being played is within the
                         // match length. With frames = 3 and a score of 2-1, 2 + 1 + 1 = 4 > 3, so
@@ -134,9 +134,9 @@ namespace _galreLin
                         }
                     }
 
-                    // Gametype 2 is the clock mode. It shows no ball panels and no game counter,
+                    // AGAINSTTHECLOCK is the clock mode. It shows no ball panels and no game counter,
                     // only the clock further down.
-                    if (gamestate < 90 && this.gametype != 2)
+                    if (gamestate < 90 && this.gametype != AGAINSTTHECLOCK)
                     {
                         //p1 ball display
 
@@ -199,7 +199,7 @@ namespace _galreLin
 
                     }
                     // if time trial mode, show the clock
-                    if (this.gametype == 2 && clock != -1)
+                    if (this.gametype == AGAINSTTHECLOCK && clock != -1)
                     {
                         // The clock is shown with integer division by 60, so 125 displays as 2. A
                         // clock of -1 hides it entirely.

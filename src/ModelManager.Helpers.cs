@@ -230,13 +230,13 @@ namespace _galreLin {
 
         /// <summary>
         /// Uses a single step, so viewcam reaches the chosen camera on the next movemovecam call.
-        /// Camera 1 is the full-table view and camera 0 is the player camera.
+        /// CAMERA_FULLTABLE is the full-table view and CAMERA_AIM the player camera.
         /// </summary>
         private void force_cam(int selectedCam) {
 
             int movestepstotal = 1;
 
-            if (selectedCam == 1) {
+            if (selectedCam == CAMERA_FULLTABLE) {
                 movecamHorizangle = (((Game1)Game).cameraFullTable.horizontalAngle - ((Game1)Game).viewcam.horizontalAngle) / movestepstotal;
                 movecamVertangle = (((Game1)Game).cameraFullTable.verticalAngle - ((Game1)Game).viewcam.verticalAngle) / movestepstotal;
                 movecamZoom = (((Game1)Game).cameraFullTable.zoom - ((Game1)Game).viewcam.zoom) / movestepstotal;
@@ -244,7 +244,7 @@ namespace _galreLin {
                 movecamLookat = (((Game1)Game).cameraFullTable.targetPosition - ((Game1)Game).viewcam.targetPosition) / movestepstotal;
                 movecam = movestepstotal;
             }
-            if (selectedCam == 0) {
+            if (selectedCam == CAMERA_AIM) {
                 movecamHorizangle = (((Game1)Game).camera.horizontalAngle - ((Game1)Game).viewcam.horizontalAngle) / movestepstotal;
                 movecamVertangle = (((Game1)Game).camera.verticalAngle - ((Game1)Game).viewcam.verticalAngle) / movestepstotal;
                 movecamZoom = (((Game1)Game).camera.zoom - ((Game1)Game).viewcam.zoom) / movestepstotal;
@@ -261,7 +261,7 @@ namespace _galreLin {
         /// position.
         /// </summary>
         private void set_cam(int selectedCam) {
-            if (selectedCam == 1) {
+            if (selectedCam == CAMERA_FULLTABLE) {
                 movecamHorizangle = (((Game1)Game).cameraFullTable.horizontalAngle - ((Game1)Game).viewcam.horizontalAngle) / cameraTransitionDuration;
                 movecamVertangle = (((Game1)Game).cameraFullTable.verticalAngle - ((Game1)Game).viewcam.verticalAngle) / cameraTransitionDuration;
                 movecamZoom = (((Game1)Game).cameraFullTable.zoom - ((Game1)Game).viewcam.zoom) / cameraTransitionDuration;
@@ -269,7 +269,7 @@ namespace _galreLin {
                 movecamLookat = (((Game1)Game).cameraFullTable.targetPosition - ((Game1)Game).viewcam.targetPosition) / cameraTransitionDuration;
                 movecam = cameraTransitionDuration;
             }
-            if (selectedCam == 0) {
+            if (selectedCam == CAMERA_AIM) {
                 movecamHorizangle = (((Game1)Game).camera.horizontalAngle - ((Game1)Game).viewcam.horizontalAngle) / cameraTransitionDuration;
                 movecamVertangle = (((Game1)Game).camera.verticalAngle - ((Game1)Game).viewcam.verticalAngle) / cameraTransitionDuration;
                 movecamZoom = (((Game1)Game).camera.zoom - ((Game1)Game).viewcam.zoom) / cameraTransitionDuration;
@@ -281,14 +281,15 @@ namespace _galreLin {
         }
 
         /// <summary>
-        /// Switches between the two cameras, 0 and 1, with the same eased transition as set_cam.
+        /// Switches between the two cameras, CAMERA_AIM and CAMERA_FULLTABLE, with the same eased
+        /// transition as set_cam.
         /// </summary>
         private void next_cam() {
             currentCamera++;
             if (currentCamera > 1) {
-                currentCamera = 0;
+                currentCamera = CAMERA_AIM;
             }
-            if (currentCamera == 1) {
+            if (currentCamera == CAMERA_FULLTABLE) {
                 movecamHorizangle = (((Game1)Game).cameraFullTable.horizontalAngle - ((Game1)Game).viewcam.horizontalAngle) / cameraTransitionDuration;
                 movecamVertangle = (((Game1)Game).cameraFullTable.verticalAngle - ((Game1)Game).viewcam.verticalAngle) / cameraTransitionDuration;
                 movecamZoom = (((Game1)Game).cameraFullTable.zoom - ((Game1)Game).viewcam.zoom) / cameraTransitionDuration;
@@ -296,7 +297,7 @@ namespace _galreLin {
                 movecamLookat = (((Game1)Game).cameraFullTable.targetPosition - ((Game1)Game).viewcam.targetPosition) / cameraTransitionDuration;
                 movecam = cameraTransitionDuration;
             }
-            if (currentCamera == 0) {
+            if (currentCamera == CAMERA_AIM) {
                 movecamHorizangle = (((Game1)Game).camera.horizontalAngle - ((Game1)Game).viewcam.horizontalAngle) / cameraTransitionDuration;
                 movecamVertangle = (((Game1)Game).camera.verticalAngle - ((Game1)Game).viewcam.verticalAngle) / cameraTransitionDuration;
                 movecamZoom = (((Game1)Game).camera.zoom - ((Game1)Game).viewcam.zoom) / cameraTransitionDuration;

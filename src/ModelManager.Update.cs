@@ -265,9 +265,9 @@ namespace _galreLin
 
                     #region clock
 
-                    // The clock only runs in the timed mode (`gametype` 2) and counts frames, not
+                    // The clock only runs when `gametype` is AGAINSTTHECLOCK and counts frames, not
                     // seconds. It is frozen while `stoptheclock` is set, and -1 means not running.
-                    if (gametype == 2 && stoptheclock == false)
+                    if (gametype == AGAINSTTHECLOCK && stoptheclock == false)
                     {
                         if (clock != -1)
                         {
@@ -393,7 +393,7 @@ namespace _galreLin
 
                     //after the first frame sets up, reset the viewcam
                     // so that the intro animation doesn't slide to a new position.
-                    if (currentCamera == 0 && movecam == 0)
+                    if (currentCamera == CAMERA_AIM && movecam == 0)
                     {
                         ((Game1)Game).viewcam.zoom = ((Game1)Game).camera.zoom;
                         ((Game1)Game).viewcam.verticalAngle = ((Game1)Game).camera.verticalAngle;
@@ -660,7 +660,7 @@ namespace _galreLin
                                 gamestate = P2AIM;
                                 cam_cueball();
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
                     }
@@ -681,7 +681,7 @@ namespace _galreLin
                         else
                         {
                             currentPlayer = 1;
-                            set_cam(1);
+                            set_cam(CAMERA_FULLTABLE);
                             whitePocketed = false;
                             // The spot is retried at X = 60 with random Y until no collision. The
                             // loop ends only when such a spot is free.
@@ -755,7 +755,7 @@ namespace _galreLin
                                 gamestate = P1AIM;// player1
                                 cam_cueball();
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
 
 
@@ -1039,7 +1039,7 @@ namespace _galreLin
                             inputdelay--;
                             if (inputdelay == 10)
                             {
-                                force_cam(1);
+                                force_cam(CAMERA_FULLTABLE);
                             }
                         }
                         currentPlayer = 1;
@@ -1125,7 +1125,7 @@ namespace _galreLin
                                     p2foul = false;
                                     gamestate = P1AIM;
                                     cam_cueball();
-                                    set_cam(0);
+                                    set_cam(CAMERA_AIM);
                                 }
                                 else
                                 {
@@ -1231,7 +1231,7 @@ namespace _galreLin
                                         p2reqcolour2 = YELLOW;
                                         gamestate = P1AIM;
                                         cam_cueball();
-                                        set_cam(0);
+                                        set_cam(CAMERA_AIM);
                                         ((Game1)Game).camera.zoom = 100;
                                     }
                                     else
@@ -1240,7 +1240,7 @@ namespace _galreLin
                                         {
                                             gamestate = P1AIM;
                                             cam_cueball();
-                                            set_cam(0);
+                                            set_cam(CAMERA_AIM);
                                             ((Game1)Game).camera.zoom = 100;
                                         }
                                         else
@@ -1263,7 +1263,7 @@ namespace _galreLin
                                         p2reqcolour2 = RED;
                                         gamestate = P1AIM;
                                         cam_cueball();
-                                        set_cam(0);
+                                        set_cam(CAMERA_AIM);
                                         ((Game1)Game).camera.zoom = 100;
                                     }
                                     else
@@ -1272,7 +1272,7 @@ namespace _galreLin
                                         {
                                             gamestate = P1AIM;
                                             cam_cueball();
-                                            set_cam(0);
+                                            set_cam(CAMERA_AIM);
                                             ((Game1)Game).camera.zoom = 100;
                                         }
                                         else
@@ -1319,7 +1319,7 @@ namespace _galreLin
                             p2reqcolour2 = YELLOW;
                             popupMsg("Choose ball", 999);
                             gamestate = P1SELECTCOLOUR2;
-                            set_cam(1);
+                            set_cam(CAMERA_FULLTABLE);
                         }
                     }
 
@@ -1356,7 +1356,7 @@ namespace _galreLin
                                 gamestate = P1AIM;
                                 popupmsgTimeout = 10;
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
                     }
@@ -1383,13 +1383,13 @@ namespace _galreLin
                             {
                                 popupMsg("Choose ball", 999);
                                 gamestate = P2SELECTCOLOUR2;
-                                set_cam(1);
+                                set_cam(CAMERA_FULLTABLE);
                             }
                             else
                             {
                                 gamestate = CPUAIM;
                                 inputdelay = 50;
-                                set_cam(1);
+                                set_cam(CAMERA_FULLTABLE);
                             }
                         }
                     }
@@ -1425,7 +1425,7 @@ namespace _galreLin
                                 gamestate = P2AIM;
                                 popupmsgTimeout = 10;
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
                     }
@@ -1493,7 +1493,7 @@ namespace _galreLin
                                 } while (cueballcollide());
                                 ((Game1)Game).camera.verticalAngle = 1.57f;
                                 cam_cueball();
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                                 popupMsg("Pot as many balls as you can", 200);
                                 // The timed mode gives each player 12000 frames. For example, at
                                 // 60 updates a second that is 200 seconds.
@@ -1567,7 +1567,7 @@ namespace _galreLin
                                     } while (cueballcollide());
                                     ((Game1)Game).camera.verticalAngle = 1.57f;
                                     cam_cueball();
-                                    set_cam(0);
+                                    set_cam(CAMERA_AIM);
                                     popupMsg("Game " + gametemp, 200);
 
                                     // The break alternates every frame. Starting from the random
@@ -1699,7 +1699,7 @@ namespace _galreLin
                         {
                             currentPlayer = 2;
                             cam_cueball();
-                            set_cam(0);
+                            set_cam(CAMERA_AIM);
                             gamestate = TIMERP2AIM2;
                         }
                     }
@@ -1722,12 +1722,12 @@ namespace _galreLin
                             {
                                 gamestate = CPUAIM;
                                 inputdelay = 100;
-                                set_cam(1);
+                                set_cam(CAMERA_FULLTABLE);
                             }
                             else
                             {
                                 cam_cueball();
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                                 if (player2loggedin == false)
                                 {
                                     popupMsg("player 2 press start", 999);
@@ -1769,7 +1769,7 @@ namespace _galreLin
                             // held at 1.2 until the popup ends.
                             if (popupmsgTimeout > 0)
                             {
-                                set_cam(1);
+                                set_cam(CAMERA_FULLTABLE);
                                 if (breakshot == true)
                                 {
                                     if (popupmsgTimeout == (popupmsgmaxtime - 10))
@@ -2033,7 +2033,7 @@ namespace _galreLin
                             inputdelay--;
                             if (inputdelay == 10)
                             {
-                                force_cam(1);
+                                force_cam(CAMERA_FULLTABLE);
                             }
                         }
                         currentPlayer = 2;
@@ -2090,7 +2090,7 @@ namespace _galreLin
                     //DEMOMODE1
                     if (demogamestate == DEMOCPUAIM)
                     {
-                        set_cam(0);
+                        set_cam(CAMERA_AIM);
                         cam_cueball();
                         p2reqcolour1 = RED;
                         p2reqcolour2 = YELLOW;
@@ -2101,7 +2101,7 @@ namespace _galreLin
 
                         if (popupmsgTimeout > 0)
                         {
-                            set_cam(1);
+                            set_cam(CAMERA_FULLTABLE);
                             if (breakshot == true)
                             {
                                 if (popupmsgTimeout == (popupmsgmaxtime - 10))
@@ -2353,7 +2353,7 @@ namespace _galreLin
                             inputdelay--;
                             if (inputdelay == 10)
                             {
-                                force_cam(1);
+                                force_cam(CAMERA_FULLTABLE);
                             }
                         }
                         currentPlayer = 2;
@@ -2390,7 +2390,8 @@ namespace _galreLin
 
                         #region checkForEndOfShot
                         // End-of-shot rules for player 2 mirror player 1's. Turns pass to P1AIM
-                        // or P2AIM, and ball in hand after an in-off goes to player 1 through P1SETWHITE.
+                        // or P2AIM, and ball in hand after an in-off goes to player 1 through
+                        // P1SETWHITE.
                         if (areBallsMoving() == false)
                         {
                             // END OF SHOT!
@@ -2399,7 +2400,7 @@ namespace _galreLin
                                 popupMsg("Miss", 200);
                                 p2foul = true;
                                 gamestate = P1AIM;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                                 ((Game1)Game).camera.zoom = 100;
                             }
                             else
@@ -2440,7 +2441,7 @@ namespace _galreLin
                                     gamestate = P1AIM;
                                     cam_cueball();
                                     ((Game1)Game).camera.zoom = 100;
-                                    set_cam(0);
+                                    set_cam(CAMERA_AIM);
                                 }
                             }
                             else if (whitePocketed == true)
@@ -2542,7 +2543,7 @@ namespace _galreLin
                                             gamestate = P1AIM;
                                             cam_cueball();
                                             ((Game1)Game).camera.zoom = 100;
-                                            set_cam(0);
+                                            set_cam(CAMERA_AIM);
                                         }
                                     }
 
@@ -2573,7 +2574,7 @@ namespace _galreLin
                                             gamestate = P1AIM;
                                             cam_cueball();
                                             ((Game1)Game).camera.zoom = 100;
-                                            set_cam(0);
+                                            set_cam(CAMERA_AIM);
                                         }
                                     }
                                 }
@@ -2593,7 +2594,7 @@ namespace _galreLin
                                 gamestate = P1AIM;
                                 cam_cueball();
                                 ((Game1)Game).camera.zoom = 100;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
 
@@ -2621,7 +2622,7 @@ namespace _galreLin
                             {
 
                                 currentPlayer = 2;
-                                set_cam(1);
+                                set_cam(CAMERA_FULLTABLE);
                                 whitePocketed = false;
                                 do
                                 {
@@ -2753,7 +2754,7 @@ namespace _galreLin
                                     gamestate = P2AIM;
                                     cam_cueball();
                                     inputdelay = 50;
-                                    set_cam(0);
+                                    set_cam(CAMERA_AIM);
                                 }
                             }
 
@@ -2767,9 +2768,9 @@ namespace _galreLin
 
 
                     //STATE 6
-                    // P1SETWHITE and P1SETWHITE2 run in the blocks of region p1SetWhite above; like 233 and
-                    // 332, this copy and the next are kept out of play, so the cue ball in hand
-                    // moves 0.5 a frame and the delay counts down once.
+                    // P1SETWHITE and P1SETWHITE2 run in the blocks of region p1SetWhite above;
+                    // like 233 and 332, this copy and the next are kept out of play, so the cue
+                    // ball in hand moves 0.5 a frame and the delay counts down once.
                     if (gamestate == 66)
                     {
                         target.Clear();
@@ -2784,7 +2785,7 @@ namespace _galreLin
                         else
                         {
                             currentPlayer = 1;
-                            set_cam(1);
+                            set_cam(CAMERA_FULLTABLE);
                             whitePocketed = false;
                             do
                             {
@@ -2862,7 +2863,7 @@ namespace _galreLin
                                 gamestate = P1AIM;//player1
                                 cam_cueball();
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
 
@@ -2981,7 +2982,7 @@ namespace _galreLin
                         {
 
                             currentPlayer = 2;
-                            set_cam(1);
+                            set_cam(CAMERA_FULLTABLE);
                             whitePocketed = false;
                             do
                             {
@@ -3093,7 +3094,7 @@ namespace _galreLin
                                 gamestate = TIMERP2AIM;
                                 cam_cueball();
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
                     }
@@ -3109,7 +3110,7 @@ namespace _galreLin
                         {
 
                             currentPlayer = 1;
-                            set_cam(1);
+                            set_cam(CAMERA_FULLTABLE);
                             whitePocketed = false;
                             do
                             {
@@ -3187,7 +3188,7 @@ namespace _galreLin
                                 gamestate = TIMERP1AIM;
                                 cam_cueball();
                                 inputdelay = 50;
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                             }
                         }
                     }
@@ -3410,7 +3411,7 @@ namespace _galreLin
                             inputdelay--;
                             if (inputdelay == 10)
                             {
-                                force_cam(1);
+                                force_cam(CAMERA_FULLTABLE);
                             }
                         }
                         // Timed score is the count of pocketed object balls, starting from index 1
@@ -3480,7 +3481,7 @@ namespace _galreLin
                             else
                             {
                                 cam_cueball();
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                                 gamestate = TIMERP1AIM;
 
                             }
@@ -3500,7 +3501,7 @@ namespace _galreLin
                             inputdelay--;
                             if (inputdelay == 10)
                             {
-                                force_cam(1);
+                                force_cam(CAMERA_FULLTABLE);
                             }
                         }
 
@@ -3571,7 +3572,7 @@ namespace _galreLin
                             else
                             {
                                 cam_cueball();
-                                set_cam(0);
+                                set_cam(CAMERA_AIM);
                                 gamestate = TIMERP2AIM;
 
                             }
@@ -3722,7 +3723,7 @@ namespace _galreLin
                                     players = 1;
                                     frames = 1;
                                     inputdelay = 50;
-                                    gametype = 1;
+                                    gametype = STDPOOL;
                                     gamestate = SELECTFRAMES;
                                     hideframes = false;
                                     demomode = false;
@@ -3743,7 +3744,7 @@ namespace _galreLin
                                         players = 2;
                                         frames = 1;
                                         inputdelay = 400;
-                                        gametype = 1;
+                                        gametype = STDPOOL;
                                         gamestate = SELECTFRAMES;
                                         demomode = false;
                                         hideframes = false;
@@ -3765,7 +3766,7 @@ namespace _galreLin
                                         frames = 1;
                                         inputdelay = 100;
                                         clock = -1;
-                                        gametype = 2;
+                                        gametype = AGAINSTTHECLOCK;
                                         gamestate = TIMERGAMESTART;
                                         demomode = false;
                                         setupTable();
@@ -3786,7 +3787,7 @@ namespace _galreLin
                                         frames = 1;
                                         inputdelay = 50;
                                         clock = -1;
-                                        gametype = 2;
+                                        gametype = AGAINSTTHECLOCK;
                                         gamestate = TIMERGAMESTART;
                                         demomode = false;
                                         setupTable();
