@@ -62,19 +62,19 @@ namespace _galreLin
 
             {
                 {
-                    int tmp;
+                    int powerSteps;
                     int n;
                     // Gamestates from 90 upward get no power meter or player panels.
                     if (gamestate < 90)
                     {
                         // draw power bg
-                        tmp = (int)(power * 50);
+                        powerSteps = (int)(power * 50);
                         ((Game1)Game).spriteBatch.Draw(powerbg, new Vector2(1009, 235), new Color(255, 255, 255, 50));
                         // The bar is stacked from 50 one-pixel steps upward from y = 550, so power
-                        // is expected in 0..1. At power 0.5, tmp is 25 and the top step is at y =
-                        // 526. The red channel equals the step index, so the colour moves slightly
-                        // from green toward yellow as it rises.
-                        for (n = 0; n < tmp; n++)
+                        // is expected in 0..1. At power 0.5, powerSteps is 25 and the top step is
+                        // at y = 526. The red channel equals the step index, so the colour moves
+                        // slightly from green toward yellow as it rises.
+                        for (n = 0; n < powerSteps; n++)
                         {
                             ((Game1)Game).spriteBatch.Draw(((Game1)Game).powerbar, new Vector2(1025, 550 - n), new Color(n, 255, 0));
                         }

@@ -410,8 +410,8 @@ namespace _galreLin
                         MediaPlayer.Volume = 0.3f;
                         for (int index = 0; index < 4; index++)
                         {
-                            GamePadState test = GamePad.GetState((PlayerIndex)index);
-                            if (test.Buttons.Start == ButtonState.Pressed)
+                            GamePadState padState = GamePad.GetState((PlayerIndex)index);
+                            if (padState.Buttons.Start == ButtonState.Pressed)
                             {
                                 player1 = (PlayerIndex)index;
                                 gamestate = MAINMENU;
@@ -490,7 +490,7 @@ namespace _galreLin
                     }
                     #endregion
 
-                    #region timerterGameStart
+                    #region timerGameStart
                     //TIMERGAMESTART
                     if (gamestate == TIMERGAMESTART)
                     {
@@ -519,12 +519,12 @@ namespace _galreLin
                         // await "start" from player2.
                         if (players == 2 && player2loggedin == false)
                         {
-                            for (int index2 = 0; index2 < 4; index2++)
+                            for (int index = 0; index < 4; index++)
                             {
-                                GamePadState test2 = GamePad.GetState((PlayerIndex)index2);
-                                if (test2.Buttons.Start == ButtonState.Pressed)
+                                GamePadState padState = GamePad.GetState((PlayerIndex)index);
+                                if (padState.Buttons.Start == ButtonState.Pressed)
                                 {
-                                    player2 = (PlayerIndex)index2;
+                                    player2 = (PlayerIndex)index;
                                     // Start pressed on player 1's own pad is ignored, so player 2
                                     // must use a different pad.
                                     if (player2 == player1)
@@ -890,7 +890,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region standardModeAim2pln2
+                    #region standardModeAimP2
 
                     //"2: PLAYER2 AIM"
                     if (gamestate == P2AIM2)
@@ -898,12 +898,12 @@ namespace _galreLin
                         //player2, not logged in. await login.
                         if (player2loggedin == false)
                         {
-                            for (int index2 = 0; index2 < 4; index2++)
+                            for (int index = 0; index < 4; index++)
                             {
-                                GamePadState test2 = GamePad.GetState((PlayerIndex)index2);
-                                if (test2.Buttons.Start == ButtonState.Pressed)
+                                GamePadState padState = GamePad.GetState((PlayerIndex)index);
+                                if (padState.Buttons.Start == ButtonState.Pressed)
                                 {
-                                    player2 = (PlayerIndex)index2;
+                                    player2 = (PlayerIndex)index;
                                     if (player2 == player1)
                                     {
                                         player2loggedin = false;
@@ -1028,7 +1028,7 @@ namespace _galreLin
                         }
                     }
 
-                    #endregion standardModeAim2
+                    #endregion standardModeAimP2
 
                     #region standardModeRun1
                     //BALLS MOVING
@@ -1113,7 +1113,7 @@ namespace _galreLin
                             }
 
 
-                            #region chewSelection
+                            #region pottedBalls
                             // Nothing pocketed ends the visit. The exception is when player 2
                             // fouled on the previous shot: that foul flag gives player 1 one more
                             // visit and is cleared here.
@@ -1325,7 +1325,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region standardModeChooseBalls1pln2
+                    #region standardModeChooseBalls1Pick
 
                     if (gamestate == P1SELECTCOLOUR2)
                     {
@@ -1395,7 +1395,7 @@ namespace _galreLin
                     }
 
                     #endregion
-                    #region standardModeChooseBalls2pln2
+                    #region standardModeChooseBalls2Pick
                     if (gamestate == P2SELECTCOLOUR2)
                     {
                         if (inputdelay > 0)
@@ -1470,7 +1470,7 @@ namespace _galreLin
                     #endregion
 
 
-                    #region timerNextframeP1
+                    #region timerNextFrame
                     if (gamestate == TIMERNEXTFRAME)
                     {
                         if (inputdelay > 0)
@@ -1561,14 +1561,14 @@ namespace _galreLin
                                     p2reqcolour1 = RED;
                                     p2reqcolour2 = YELLOW;
                                     setupTable();
-                                    int gametemp = p1score + p2score + 1;
+                                    int gameNumber = p1score + p2score + 1;
                                     do
                                     {
                                     } while (cueballcollide());
                                     ((Game1)Game).camera.verticalAngle = 1.57f;
                                     cam_cueball();
                                     set_cam(CAMERA_AIM);
-                                    popupMsg("Game " + gametemp, 200);
+                                    popupMsg("Game " + gameNumber, 200);
 
                                     // The break alternates every frame. Starting from the random
                                     // breaker chosen at match start, the flip happens before the
@@ -1623,7 +1623,7 @@ namespace _galreLin
                     #endregion
 
 
-                    #region chubreak1
+                    #region breaks
                     if (gamestate == P1BREAK)
                     {
                         if (inputdelay > 0)
@@ -1663,7 +1663,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region standardModeAimP1Line
+                    #region standardModeCPUShoot
 
 
                     //STATE 3
@@ -1688,7 +1688,7 @@ namespace _galreLin
                     }
 
                     #endregion
-                    #region standardModeP2Bim
+                    #region standardModeP2Aim
                     if (gamestate == TIMERP2AIM)
                     {
                         if (inputdelay > 0)
@@ -1798,7 +1798,7 @@ namespace _galreLin
                                 ballposxt[0] = 0;
                                 ballposyt[0] = 0;
                                 int i;
-                                int masteri = 0;
+                                int colourBallsLeft = 0;
                                 int count = 0;
                                 movePocketedBallsOffTable();
                                 ((Game1)Game).camera.horizontalAngle = 1.575f;
@@ -1809,7 +1809,7 @@ namespace _galreLin
                                 {
                                     if (balls[i].colour == p2reqcolour1 && balls[i].pocketed == false)
                                     {
-                                        masteri += 1;
+                                        colourBallsLeft += 1;
                                     }
 
                                     i += 1;
@@ -1817,7 +1817,7 @@ namespace _galreLin
                                 // When no unpocketed ball of the computer's colour remains, both
                                 // required colours become BLACK. That puts the computer on the black,
                                 // and the shot-end rules treat BLACK as "black is legal".
-                                if (masteri == 0)
+                                if (colourBallsLeft == 0)
                                 {
 
                                     p2reqcolour1 = BLACK;
@@ -1930,7 +1930,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region standardCPU2
+                    #region standardModeCPUSafety
 
                     //STATE 5
                     if (gamestate == CPUAIMSAFETY)
@@ -2128,7 +2128,7 @@ namespace _galreLin
                             ballposxt[0] = 0;
                             ballposyt[0] = 0;
                             int i;
-                            int masteri = 0;
+                            int colourBallsLeft = 0;
                             int count = 0;
                             movePocketedBallsOffTable();
                             ((Game1)Game).camera.horizontalAngle = 1.575f;
@@ -2139,14 +2139,14 @@ namespace _galreLin
                             {
                                 if (balls[i].colour == p2reqcolour1 && balls[i].pocketed == false)
                                 {
-                                    masteri += 1;
+                                    colourBallsLeft += 1;
                                 }
 
                                 i += 1;
                             }
                             // In the demo, once no RED balls remain, the table is reset
                             // instead of going on the black.
-                            if (masteri == 0)
+                            if (colourBallsLeft == 0)
                             {
                                 setupTable();
                             }
@@ -2343,7 +2343,7 @@ namespace _galreLin
                     }
                     #endregion
 
-                    #region rpgamemodeRun1
+                    #region standardModeRun2
                     //STATE 4
                     //BALLS MOVING
                     if (gamestate == P2BIM)
@@ -2426,7 +2426,7 @@ namespace _galreLin
 
 
 
-                            #region chewOptions
+                            #region pottedBalls
                             if (whitePocketed == false && blackPocketed == false && redPocketed == false && yellowPocketed == false)
                             {
                                 // A foul by player 1 on the previous shot gives player 2 one extra
@@ -2601,7 +2601,7 @@ namespace _galreLin
                     }
                     #endregion
 
-                    #region rpgamemodeWhiteBall1
+                    #region p2SetWhite
 
 
                     //STATE 7
@@ -2646,19 +2646,19 @@ namespace _galreLin
                     }
                     #endregion
 
-                    #region rpgamemodeWhiteBall2
+                    #region p2SetWhite2
 
                     if (gamestate == P2SETWHITE2)
                     {
                         //to player2 setwhite2
                         if (player2loggedin == false)
                         {
-                            for (int index2 = 0; index2 < 4; index2++)
+                            for (int index = 0; index < 4; index++)
                             {
-                                GamePadState test2 = GamePad.GetState((PlayerIndex)index2);
-                                if (test2.Buttons.Start == ButtonState.Pressed)
+                                GamePadState padState = GamePad.GetState((PlayerIndex)index);
+                                if (padState.Buttons.Start == ButtonState.Pressed)
                                 {
-                                    player2 = (PlayerIndex)index2;
+                                    player2 = (PlayerIndex)index;
                                     if (player2 == player1)
                                     {
                                         player2loggedin = false;
@@ -2764,7 +2764,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region rpgamemodeWhiteBall1
+                    #region p1SetWhiteCopy
 
 
                     //STATE 6
@@ -2799,7 +2799,7 @@ namespace _galreLin
                     }
                     #endregion
 
-                    #region rpgamemodeWhiteBall2
+                    #region p1SetWhite2Copy
 
 
                     if (gamestate == 1010)
@@ -2967,7 +2967,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region timerStatesTimerp2Prime
+                    #region timerSetWhite
 
 
                     //TIMERP2 START
@@ -3013,12 +3013,12 @@ namespace _galreLin
                         {
                             if (player2loggedin == false)
                             {
-                                for (int index2 = 0; index2 < 4; index2++)
+                                for (int index = 0; index < 4; index++)
                                 {
-                                    GamePadState test2 = GamePad.GetState((PlayerIndex)index2);
-                                    if (test2.Buttons.Start == ButtonState.Pressed)
+                                    GamePadState padState = GamePad.GetState((PlayerIndex)index);
+                                    if (padState.Buttons.Start == ButtonState.Pressed)
                                     {
-                                        player2 = (PlayerIndex)index2;
+                                        player2 = (PlayerIndex)index;
                                         if (player2 == player1)
                                         {
                                             player2loggedin = false; ;
@@ -3195,7 +3195,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region timerStatesTimerp1ln
+                    #region timerP1Aim
 
 
                     //TIMERP1 AIM
@@ -3300,7 +3300,7 @@ namespace _galreLin
                     }
                     #endregion
 
-                    #region timerStatesTimerp2ln
+                    #region timerP2Aim
 
 
                     if (gamestate == TIMERP2AIM2)
@@ -3401,7 +3401,7 @@ namespace _galreLin
 
                     #endregion
 
-                    #region timerStatesTimerp1Prime
+                    #region timerBallsMoving
 
 
                     if (gamestate == TIMERP1BIM)
@@ -3460,7 +3460,7 @@ namespace _galreLin
                         {
                             // END OF SHOT!
 
-                            #region chewSelection
+                            #region pottedBalls
                             if (whitePocketed == true)
                             {
 
@@ -3553,7 +3553,7 @@ namespace _galreLin
                         {
                             // END OF SHOT!
 
-                            #region chewSelection
+                            #region pottedBalls
                             if (whitePocketed == true)
                             {
 
@@ -3862,12 +3862,12 @@ namespace _galreLin
                     {
                         if (players == 2 && player2loggedin == false)
                         {
-                            for (int index2 = 0; index2 < 4; index2++)
+                            for (int index = 0; index < 4; index++)
                             {
-                                GamePadState test2 = GamePad.GetState((PlayerIndex)index2);
-                                if (test2.Buttons.Start == ButtonState.Pressed)
+                                GamePadState padState = GamePad.GetState((PlayerIndex)index);
+                                if (padState.Buttons.Start == ButtonState.Pressed)
                                 {
-                                    player2 = (PlayerIndex)index2;
+                                    player2 = (PlayerIndex)index;
                                     if (player2 == player1)
                                     {
                                         player2loggedin = false;

@@ -315,11 +315,11 @@ namespace _galreLin {
             gameMusic = base.Game.Content.Load<Song>("galreLinIntro2");
 
 
-            Vector3 position2 = new Vector3(-725f, 1450f, -2000f);
-            Vector3 velocity2 = new Vector3(0f, 0f, 0f);
+            Vector3 position = new Vector3(-725f, 1450f, -2000f);
+            Vector3 velocity = new Vector3(0f, 0f, 0f);
             // The table model goes into its own list, apart from the balls, so that re-racking the
             // balls never touches it.
-            table.Add(new SpinningEnemy(base.Game.Content.Load<Model>("models\\billiardtable"), position2, velocity2, 0.0f, 0.0f, 1.575f, 125f));
+            table.Add(new SpinningEnemy(base.Game.Content.Load<Model>("models\\billiardtable"), position, velocity, 0.0f, 0.0f, 1.575f, 125f));
 
 
             // This has to run after the models above are loaded, because setupTable reads redball,
@@ -340,7 +340,7 @@ namespace _galreLin {
         public void setupTable() {
             // Clearing first means a re-rack replaces the old set instead of adding 16 more balls.
             balls.Clear();
-            Vector3 position2, velocity3;
+            Vector3 position, velocity;
             float ballRadius;
             Model[] balltype = new Model[15];
             int[] ballcolour = new int[15];
@@ -481,11 +481,11 @@ namespace _galreLin {
                 }
             }
             ballRadius = 8f;
-            velocity3 = new Vector3(0f, 0f, 0f);
-            position2 = new Vector3(60f, 0f, -1.2f);
+            velocity = new Vector3(0f, 0f, 0f);
+            position = new Vector3(60f, 0f, -1.2f);
             // The cue ball is always added first, so balls[0] is the white. Unlike the racked
             // balls, its colour field is not set here.
-            balls.Add(new SpinningEnemy(whiteball, position2, velocity3, 0f, 0f, 0f, 1.1f));
+            balls.Add(new SpinningEnemy(whiteball, position, velocity, 0f, 0f, 0f, 1.1f));
             // The five rows hold 1 + 2 + 3 + 4 + 5 = 15 balls, which matches the 15 slots in
             // balltype and ballcolour. After the cue ball these become balls[1] to balls[15], in
             // the same order as n.
@@ -495,8 +495,8 @@ namespace _galreLin {
                     // and its i+1 balls sit 8 apart, centred on y = 0. Row 0 is at x =
                     // tableBottomEdge / 2 = -62.15, y = 0; row 4 is at x = -62.15 - 32 = -94.15,
                     // with y running -16, -8, 0, 8, 16.
-                    position2 = new Vector3(tableBottomEdge / 2f - (float)i * ballRadius, (float)j * ballRadius - (float)i * ballRadius / 2f, -1.2f);
-                    balls.Add(new SpinningEnemy(balltype[n], position2, velocity3, 0f, 0f, 0f, 1.1f));
+                    position = new Vector3(tableBottomEdge / 2f - (float)i * ballRadius, (float)j * ballRadius - (float)i * ballRadius / 2f, -1.2f);
+                    balls.Add(new SpinningEnemy(balltype[n], position, velocity, 0f, 0f, 0f, 1.1f));
                     // The colour code is stored on the ball just added. The rules use this code,
                     // not the model, to tell balls apart.
                     balls[balls.Count - 1].colour = ballcolour[n];
