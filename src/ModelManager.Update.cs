@@ -687,7 +687,7 @@ namespace _galreLin
                             // loop ends only when such a spot is free.
                             do
                             {
-                                balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                             } while (cueballcollide());
                             gamestate = P1SETWHITE2;
                         }
@@ -1154,7 +1154,7 @@ namespace _galreLin
                                     balls[0].pocketed = false;
                                     do
                                     {
-                                    balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                     } while (cueballcollide());
                                     gamestate = P2SETWHITE;
                                 }
@@ -2051,7 +2051,7 @@ namespace _galreLin
                                 do
                                 {
                                     balls[0].pocketed = false;
-                                    balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                 } while (cueballcollide());
 
                             }
@@ -2462,7 +2462,7 @@ namespace _galreLin
                                     balls[0].pocketed = false;
                                     do
                                     {
-                                    balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                     } while (cueballcollide());
                                     gamestate = P1SETWHITE;
                                 }
@@ -2626,7 +2626,7 @@ namespace _galreLin
                                 whitePocketed = false;
                                 do
                                 {
-                                    balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                 } while (cueballcollide());
 
 
@@ -2789,7 +2789,7 @@ namespace _galreLin
                             whitePocketed = false;
                             do
                             {
-                                balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                             } while (cueballcollide());
                             gamestate = P1SETWHITE2;
 
@@ -2986,7 +2986,7 @@ namespace _galreLin
                             whitePocketed = false;
                             do
                             {
-                                balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                             } while (cueballcollide());
 
                             if (player2loggedin == false)
@@ -3114,7 +3114,7 @@ namespace _galreLin
                             whitePocketed = false;
                             do
                             {
-                                balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                             } while (cueballcollide());
 
 
@@ -3471,7 +3471,7 @@ namespace _galreLin
                                 balls[0].pocketed = false;
                                 do
                                 {
-                                    balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                 } while (cueballcollide());
                                 p1foul = true;
                                 gamestate = TIMERP1SETWHITE;
@@ -3562,7 +3562,7 @@ namespace _galreLin
                                 balls[0].pocketed = false;
                                 do
                                 {
-                                    balls[0].setPosition(new Vector3(60, (float)((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
+                                    balls[0].setPosition(new Vector3(60, ((Game1)Game).rnd.Next((int)tableLeftEdge, (int)tableRightEdge), -1.2f));
                                 } while (cueballcollide());
                                 p2foul = true;
                                 gamestate = TIMERP2SETWHITE;

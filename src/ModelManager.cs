@@ -282,9 +282,9 @@ namespace _galreLin {
 
         #region Graphics Content
         protected override void LoadContent() {
-            arial = ((Game1)base.Game).Content.Load<SpriteFont>("fonts\\Arial");
-            playernames = ((Game1)base.Game).Content.Load<SpriteFont>("fonts\\playernames");
-            bigscorefont = ((Game1)base.Game).Content.Load<SpriteFont>("fonts\\bigscorefont");
+            arial = base.Game.Content.Load<SpriteFont>("fonts\\Arial");
+            playernames = base.Game.Content.Load<SpriteFont>("fonts\\playernames");
+            bigscorefont = base.Game.Content.Load<SpriteFont>("fonts\\bigscorefont");
             ballred = base.Game.Content.Load<Texture2D>("ballred");
             ballyellow = base.Game.Content.Load<Texture2D>("ballyellow");
             ballblack = base.Game.Content.Load<Texture2D>("ballblack");
@@ -495,7 +495,7 @@ namespace _galreLin {
                     // and its i+1 balls sit 8 apart, centred on y = 0. Row 0 is at x =
                     // tableBottomEdge / 2 = -62.15, y = 0; row 4 is at x = -62.15 - 32 = -94.15,
                     // with y running -16, -8, 0, 8, 16.
-                    position = new Vector3(tableBottomEdge / 2f - (float)i * ballRadius, (float)j * ballRadius - (float)i * ballRadius / 2f, -1.2f);
+                    position = new Vector3(tableBottomEdge / 2f - i * ballRadius, j * ballRadius - i * ballRadius / 2f, -1.2f);
                     balls.Add(new SpinningEnemy(balltype[n], position, velocity, 0f, 0f, 0f, 1.1f));
                     // The colour code is stored on the ball just added. The rules use this code,
                     // not the model, to tell balls apart.
