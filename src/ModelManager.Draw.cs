@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Media;
 
 namespace _galreLin
 {
-    public partial class ModelManager : Microsoft.Xna.Framework.DrawableGameComponent
+    public partial class ModelManager : DrawableGameComponent
     {
         /// <summary>
         /// The text is stamped eight times around pos in the outline colour, then once at pos in

@@ -3021,7 +3021,7 @@ namespace _galreLin
                                         player2 = (PlayerIndex)index;
                                         if (player2 == player1)
                                         {
-                                            player2loggedin = false; ;
+                                            player2loggedin = false;
                                         }
                                         else
                                         {
